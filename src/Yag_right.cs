@@ -1,0 +1,14 @@
+using UnityEngine;
+/// <summary>
+/// Both callbacks are empty, so this component currently has no effect.
+/// </summary>
+public class Yag_right : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
