@@ -1,0 +1,108 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The host: plays Unity's part for the game's scripts. It registers the scenes, loads the first,
+/// feeds the keyboard from standard input and runs the frame loop.
+/// </summary>
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Scenes.Register();
+        Engine.Paced = args.Contains("--realtime");
+        Engine.Load(Scenes.First);
+        Engine.Frame();
+        Console.WriteLine(Status());
+        string line;
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+            if (line.Trim() == "quit") break;
+            try { Execute(line.Trim()); }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is MissingMethodException)
+            {
+                Console.WriteLine("[error] " + e.Message);
+            }
+            Console.WriteLine(Status());
+        }
+    }
+
+    /// <summary>press KEY, hold KEY SECONDS, wait SECONDS, click Component.Method [ARG].</summary>
+    public static void Execute(string command)
+    {
+        string[] f = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        switch (f[0])
+        {
+            case "press":
+                Engine.Press(Key(f[1]));
+                Engine.Run(0.1f);
+                Engine.Release(Key(f[1]));
+                Engine.Run(0.9f);
+                break;
+            case "hold":
+                Engine.Press(Key(f[1]));
+                Engine.Run(float.Parse(f[2], CultureInfo.InvariantCulture));
+                Engine.Release(Key(f[1]));
+                Engine.Frame();
+                break;
+            case "wait":
+                Engine.Run(float.Parse(f[1], CultureInfo.InvariantCulture));
+                break;
+            case "click":
+                Click(f[1], f.Length > 2 ? f[2] : null);
+                Engine.Frame();
+                break;
+            default:
+                throw new ArgumentException("unknown command " + f[0]);
+        }
+    }
+
+    static KeyCode Key(string name) => Enum.Parse<KeyCode>(name, true);
+
+    /// <summary>Calls what a UI button or slider would call, on the first active object with that component.</summary>
+    public static void Click(string target, string arg)
+    {
+        int dot = target.LastIndexOf('.');
+        string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+        foreach (GameObject go in Engine.SceneObjects)
+        {
+            Component c = go.GetComponent(typeName);
+            if (c == null) continue;
+            MethodInfo m = c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public)
+                ?? throw new MissingMethodException(typeName + "." + methodName);
+            object[] args = m.GetParameters().Select(p => Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            m.Invoke(c, args);
+            return;
+        }
+        throw new ArgumentException("no active object with " + typeName);
+    }
+
+    /// <summary>One line: scene, time, the player's cell and top face, HP, turns, enemies left, panels shown.</summary>
+    public static string Status()
+    {
+        GameObject player = GameObject.FindWithTag("Player");
+        string cell = "none", top = "-", hp = "-";
+        if (player != null)
+        {
+            Vector3 p = player.transform.position;
+            cell = $"({Mathf.Round(p.x)},{Mathf.Round(p.y)},{Mathf.Round(p.z)})";
+            GameObject[] faces = GameObject.FindGameObjectsWithTag("Player_surface");
+            if (faces.Length > 0) top = faces.OrderByDescending(s => s.transform.position.y).First().name;
+            if (player.TryGetComponent(out Player_HP h)) hp = h.GetHp().ToString(CultureInfo.InvariantCulture);
+        }
+        GameObject tm = GameObject.Find("TurnManager");
+        string turn = tm != null ? tm.GetComponent<TurnManager>().turnCount.ToString() : "-";
+        string panels = string.Join(",", Scenes.Panels.Where(p => p != null && p.activeInHierarchy).Select(p => p.name));
+        return $"[status] scene={SceneManager.GetActiveScene().name} time={Time.timeSinceLevelLoad.ToString("F2", CultureInfo.InvariantCulture)} " +
+            $"player={cell} top={top} hp={hp} turn={turn} enemies={GameObject.FindGameObjectsWithTag("Enemy").Length} " +
+            $"panels={(panels.Length > 0 ? panels : "none")}";
+    }
+}

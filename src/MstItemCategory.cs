@@ -1,0 +1,6 @@
+/// <summary>
+/// The category column of an item row.
+/// </summary>
+public enum MstItemCategory
+{
+}
