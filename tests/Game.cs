@@ -19,8 +19,25 @@ public static class Game
         SetStatic(typeof(GameManager), "currentBGMCueNum", 0);
         SetStatic(typeof(GameManager), "musicVolume", 1f);
         SetStatic(typeof(GameManager), "soundVolume", 1f);
+        log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
         Engine.Load(scene);
     }
+
+    static System.IO.StringWriter log = new System.IO.StringWriter();
+
+    /// <summary>What the game has written to standard output since Start.</summary>
+    public static string Log => log.ToString();
+
+    /// <summary>The cue names started on a sheet since Start, in order.</summary>
+    public static System.Collections.Generic.List<string> Started(string sheet) =>
+        CriWare.CriAtom.started.Where(p => p.sheet == sheet).Select(p => p.cue.name).ToList();
+
+    /// <summary>The cue names of a sheet that are playing now.</summary>
+    public static System.Collections.Generic.List<string> Playing(string sheet) =>
+        CriWare.CriAtom.started.Where(p => p.sheet == sheet && p.Playing).Select(p => p.cue.name).ToList();
+
+    public static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 
     static void SetStatic(System.Type type, string field, object value) =>
         type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
