@@ -58,6 +58,12 @@ public static class PlayerCube
         go.Add<Player_AnimManager>().model = model;
         go.Add<CubeRotate_fix>();
         go.Add<MovementSupport>();
+        go.Add<ControlGuideUI>()
+            .Set("GuideUIPrefab", Build.Prefab("GuideUI", p =>
+            {
+                foreach (string key in new[] { "W", "A", "S", "D" }) p.Child(key).Add<TextMeshPro>().text = key;
+            }))
+            .Set("UIHeight", 1f).Set("defaultColor", Color.white).Set("enableAbility", Color.red);
         var climb = go.Add<Player_Climb>();
         climb.climbRangeObj_Prefab = Build.Prefab("ClimbRange");
         climb.GuideText = climbText;
@@ -95,12 +101,6 @@ public static class PlayerCube
         var gso = go.Add<GetSurroundObj>();
         gso.objectGetterPrefab = Prefabs.ObjGetter();
         gso.xLen = gso.yLen = gso.zLen = 1;
-        go.Add<ControlGuideUI>()
-            .Set("GuideUIPrefab", Build.Prefab("GuideUI", p =>
-            {
-                foreach (string key in new[] { "W", "A", "S", "D" }) p.Child(key).Add<TextMeshPro>().text = key;
-            }))
-            .Set("UIHeight", 1f).Set("defaultColor", Color.white).Set("enableAbility", Color.red);
         go.Add<Player_HP>()
             .Set("HPBar", hpBar)
             .Set("AttackedEffect", Prefabs.Effect("AttackedEffect"))

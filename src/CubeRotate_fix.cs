@@ -161,6 +161,7 @@ public class CubeRotate_fix : MonoBehaviour
         }
 
         //近くに敵がいたら移動制限
+        CanMove = true;
         foreach (GameObject enemy in enemys)
         {
             //敵を消した時でもエラーを出さないようにnullチェック
@@ -168,17 +169,12 @@ public class CubeRotate_fix : MonoBehaviour
             {
                 continue;
             }
-            // Each enemy overwrites CanMove, so only the last non-null enemy in the array decides.
-            // An enemy within 0.55 of the target cell blocks the roll only if it comes last.
+            // Any enemy within 0.55 of the target cell blocks the roll.
             if (Vector3.Distance(rotateDest, enemy.transform.position) <= 0.55f)
             {
                 rotateAxis = Vector3.zero;
                 rotatePoint = Vector3.zero;
                 CanMove = false;
-            }
-            else
-            {
-                CanMove = true;
             }
 
             //近すぎたら押し戻し

@@ -99,12 +99,11 @@ public class Floor_Crack : MonoBehaviour
     /// </summary>
     public void TurnProcess()
     {
-        if (stepNum == crackStepNum)
+        if (stepNum == crackStepNum && !falled)
         {
             Fall();
         }
-
-        if (falled)
+        else if (falled)
         {
             untilReborn -= 1;
             rebornTimeObj.GetComponent<CountBox>().SetCount(untilReborn);

@@ -120,9 +120,9 @@ public class GameManager : MonoBehaviour
         atomExPlayer_music.SetCue(atomAcb, cueInfoList[bgmCueNum].name);
 
         Debug.Log("currentBGM " + currentBGMCueNum + "bgmCueNum " + bgmCueNum);
-        // The track restarts unless nothing is playing and it is the same cue. So a restart with
-        // the same BGM still stops and restarts it while it plays.
-        if (bgmPlayback.GetStatus() != CriAtomExPlayback.Status.Removed || currentBGMCueNum != bgmCueNum)
+        // The track starts when nothing is playing or the cue changed, so a restart with the same
+        // BGM keeps it going.
+        if (bgmPlayback.GetStatus() == CriAtomExPlayback.Status.Removed || currentBGMCueNum != bgmCueNum)
         {
             bgmPlayback.Stop();
             bgmPlayback = atomExPlayer_music.Start();  // このタイミングで指定したキューが再生される

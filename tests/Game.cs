@@ -9,6 +9,9 @@ using Xunit;
 /// <summary>Starts the game as the host does, in a fresh engine, and drives it.</summary>
 public static class Game
 {
+    /// <summary>The test runs on a pool thread that the frame loop blocks; timers need threads of their own.</summary>
+    static Game() => System.Threading.ThreadPool.SetMinThreads(16, 16);
+
     /// <summary>A fresh engine with the host's scenes, the statics of a fresh process, and the scene loaded.</summary>
     public static void Start(string scene)
     {
@@ -42,22 +45,52 @@ public static class Game
     static void SetStatic(System.Type type, string field, object value) =>
         type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
 
-    public static void Run(float seconds) => Engine.Run(seconds);
-
-    /// <summary>A key tap: down for 0.1 s, then the game runs on to the given time.</summary>
-    public static void Press(KeyCode key, float seconds = 1f)
+    /// <summary>Starts a stage and runs it past the throw-in.</summary>
+    public static void StartStage(string scene)
     {
-        Engine.Press(key);
-        Engine.Run(0.1f);
-        Engine.Release(key);
-        Engine.Run(seconds - 0.1f);
+        Start(scene);
+        Run(2.0f);
     }
 
-    public static T Get<T>(object target, string field)
+    public static GameObject Player => GameObject.FindWithTag("Player");
+
+    /// <summary>The player's position, rounded to its cell.</summary>
+    public static Vector3 Cell
     {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+        get
         {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            Vector3 p = Player.transform.position;
+            return new Vector3(Mathf.Round(p.x), Mathf.Round(p.y), Mathf.Round(p.z));
+        }
+    }
+
+    public static int Turns => GameObject.Find("TurnManager").GetComponent<TurnManager>().turnCount;
+
+    public static GameObject Panel(string name) => GameObject.Find("GameManager").transform.GetChild(0).gameObject
+        .Tree().First(g => g.name == name);
+
+    static System.Collections.Generic.IEnumerable<GameObject> Tree(this GameObject go) =>
+        new[] { go }.Concat(Enumerable.Range(0, go.transform.childCount).SelectMany(i => go.transform.GetChild(i).gameObject.Tree()));
+
+    public static void Run(float seconds) => Engine.Run(seconds);
+
+    /// <summary>A key tap: down for 0.1 s (or the given time), then the game runs on to the given time.</summary>
+    public static void Press(KeyCode key, float seconds = 1f, float down = 0.1f)
+    {
+        Engine.Press(key);
+        Engine.Run(down);
+        Engine.Release(key);
+        Engine.Run(seconds - down);
+    }
+
+    /// <summary>A field's value, private or static (target null, with its type).</summary>
+    public static T Get<T>(object target, string field) => Get<T>(target, target.GetType(), field);
+
+    public static T Get<T>(object target, System.Type type, string field)
+    {
+        for (System.Type t = type; t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
             if (f != null) return (T)f.GetValue(target);
         }
         throw new System.MissingFieldException(target.GetType().Name, field);
