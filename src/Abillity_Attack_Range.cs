@@ -170,7 +170,7 @@ public class Abillity_Attack_Range : MonoBehaviour
         else
         {
             // A successful shot consumes a turn.
-            TM.TurnProcess();
+            TM.StartCoroutine("TurnProcess");
 
             Sequence mySequence = DOTween.Sequence();
             // The projectile rises for 0.6 s, then flies to the target for 0.2 s. The 0.8 s wait

@@ -84,6 +84,18 @@ public static class Game
     }
 
     /// <summary>A field's value, private or static (target null, with its type).</summary>
+    /// <summary>Taps each key of a sequence such as "WDDS", a second each.</summary>
+    public static void Keys(string keys)
+    {
+        foreach (char k in keys) Press((KeyCode)System.Enum.Parse(typeof(KeyCode), k.ToString()));
+    }
+
+    public static GameObject[] Named(string name) => Engine.SceneObjects.Where(g => g.name == name).ToArray();
+
+    public static GameObject Face(string name) => GameObject.FindGameObjectsWithTag("Player_surface").First(f => f.name == name);
+
+    public static string Top => GameObject.FindGameObjectsWithTag("Player_surface").OrderByDescending(f => f.transform.position.y).First().name;
+
     public static T Get<T>(object target, string field) => Get<T>(target, target.GetType(), field);
 
     public static T Get<T>(object target, System.Type type, string field)
