@@ -20,7 +20,7 @@ public static class Enemies
         model.Add<Animator>();
         model.Add<Enemy_AnimManager>().enemyType = 1;
         var sight = go.Child("Sight");
-        sight.Sphere(2.5f);
+        sight.Sphere(2f);
         sight.Kinematic();
         sight.Add<EnemySightCollider>().Enemy = go;
         var avoid = go.Child("Avoid");

@@ -48,6 +48,7 @@ public static class PlayerCube
         {
             var face = go.Child(name, dir * 0.5f, "Player_surface");
             face.Box(new Vector3(dir.x != 0 ? 0.1f : 1f, dir.y != 0 ? 0.1f : 1f, dir.z != 0 ? 0.1f : 1f), true);
+            face.Kinematic();
             face.Looks(Build.Mat("Face_" + name, Color.white));
             face.Add<GetAbility>().limitedAbilityFace_Prefab = limitFace;
             if (name == "faice") face.Add<Player_Face>();

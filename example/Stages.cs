@@ -62,7 +62,7 @@ public static class Stages
             "#.......#",
             "#.E...R.#",
             "#.......#",
-            "#..+....#",
+            "#..+.. .#",
             "#...P..G#",
             "#### ####");
         var route = s.enemies[0].GetComponent<Enemy_PatrolRoute>();

@@ -36,14 +36,14 @@ public class EnemiesAvoidCollider : MonoBehaviour
         if (other.CompareTag("Wall"))
         {
             EnemyScript.SetCanMove(false);
-            EnemyScript.StartCoroutine("SetRandomInt");
+            EnemyScript.StartCoroutine("SetRandomTargetPos");
             Debug.Log("壁検知_進路再設定");
         }
 
         if (other.CompareTag("Enemy"))
         {
             EnemyScript.SetCanMove(false);
-            EnemyScript.StartCoroutine("SetRandomInt");
+            EnemyScript.StartCoroutine("SetRandomTargetPos");
             Debug.Log("敵検知_進路再設定");
         }
 

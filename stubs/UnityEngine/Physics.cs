@@ -231,7 +231,7 @@ namespace UnityEngine
             {
                 if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0 || c.Contains(origin)) continue;
                 float t = c.Intersect(origin, dir);
-                if (t >= 0 && t <= maxDistance)
+                if (t >= 0 && t <= maxDistance + 1e-4f)
                     hits.Add(new RaycastHit { collider = c, distance = t, point = origin + dir * t });
             }
             return hits.OrderBy(h => h.distance).ToArray();
@@ -241,7 +241,7 @@ namespace UnityEngine
 
         /// <summary>
         /// One physics step: gravity moves the free bodies, then the overlapping pairs get their
-        /// Enter, Stay and Exit messages.
+        /// Exit, Enter and Stay messages (a new pair gets Enter and Stay in the same step).
         /// </summary>
         internal static void Step(float dt)
         {
@@ -270,8 +270,10 @@ namespace UnityEngine
             contacts = now;
             foreach (var pair in previous.Keys.Where(k => !now.ContainsKey(k)).ToList())
                 if (pair.Item1.Live && pair.Item2.Live) Notify(pair, previous[pair], "Exit");
-            foreach (var pair in now.Keys)
-                Notify(pair, now[pair], previous.ContainsKey(pair) ? "Stay" : "Enter");
+            foreach (var pair in now.Keys.Where(k => !previous.ContainsKey(k)).ToList())
+                Notify(pair, now[pair], "Enter");
+            foreach (var pair in now.Keys.ToList())
+                if (pair.Item1.Live && pair.Item2.Live) Notify(pair, now[pair], "Stay");
         }
 
         static void Notify((Collider a, Collider b) pair, bool trigger, string phase)
