@@ -37,6 +37,10 @@ public static class PlayerCube
         attackObj.Add<AttackObj>().damage = 1;
 
         var canvas = go.Child("PlayerCanvas");
+        var avoid = go.Child("AvoidCollider");
+        avoid.Box(new Vector3(0.9f, 0.9f, 0.9f), true);
+        avoid.Kinematic();
+        avoid.Add<PlayersAvoidCollider>();
         var hpBar = new GameObject("HPBar", typeof(RectTransform));
         hpBar.transform.SetParent(canvas.transform, false);
         hpBar.Add<Slider>();

@@ -175,6 +175,7 @@ public static class Stages
     {
         var go = Build.Obj("GameManager", null, null, "GameController");
         var gm = go.Add<GameManager>().Set("bgmCueNum", bgm);
+        go.Add<GameController>();
         go.Add<ResultController>();
         var canvas = go.Child("Canvas");
         var menuUI = canvas.Child("MenuUI");

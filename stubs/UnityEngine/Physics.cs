@@ -245,14 +245,14 @@ namespace UnityEngine
         /// </summary>
         internal static void Step(float dt)
         {
-            List<Collider> all = Engine.Colliders();
-            foreach (Rigidbody rb in all.Select(c => c.attachedRigidbody).Where(r => r != null).Distinct())
+            foreach (Rigidbody rb in Engine.Bodies())
             {
                 if (rb.isKinematic || !rb.useGravity) continue;
                 rb.velocity += Gravity * dt;
                 rb.transform.position += rb.velocity * dt;
             }
 
+            List<Collider> all = Engine.Colliders();
             var now = new Dictionary<(Collider, Collider), bool>();
             var bodies = all.Select(c => c.attachedRigidbody).ToList();
             for (int i = 0; i < all.Count; i++)

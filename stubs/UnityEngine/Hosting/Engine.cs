@@ -339,14 +339,16 @@ namespace UnityEngine.Hosting
         internal static GameObject[] FindObjects(Func<GameObject, bool> match) =>
             objects.Where(g => !g.destroyed && g.activeInHierarchy && match(g)).ToArray();
 
-        internal static List<Collider> Colliders()
+        internal static List<Collider> Colliders() => Live<Collider>().Where(c => c.Live).ToList();
+
+        internal static List<Rigidbody> Bodies() => Live<Rigidbody>().ToList();
+
+        static IEnumerable<T> Live<T>()
         {
-            var list = new List<Collider>();
-            foreach (GameObject g in objects)
+            foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && g.activeInHierarchy)
                     foreach (Component c in g.components)
-                        if (c is Collider col && col.Live) list.Add(col);
-            return list;
+                        if (c is T t) yield return t;
         }
 
         internal static void LogException(Exception e)
