@@ -37,7 +37,7 @@ namespace CriWare
                 if (f.Length < 2 || f[0].StartsWith("#")) continue;
                 cues.Add(new CriAtomEx.CueInfo
                 {
-                    id = cues.Count, name = f[0], length = double.Parse(f[1], CultureInfo.InvariantCulture),
+                    name = f[0], length = double.Parse(f[1], CultureInfo.InvariantCulture),
                     loop = f.Length > 2 && f[2] == "loop"
                 });
             }
@@ -51,7 +51,6 @@ namespace CriWare
     {
         public struct CueInfo
         {
-            public int id;
             public string name;
             internal double length;
             internal bool loop;

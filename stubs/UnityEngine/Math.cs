@@ -9,7 +9,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3 : IEquatable<Vector3>
@@ -163,15 +162,11 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = MathF.PI;
         public const float Deg2Rad = MathF.PI / 180f;
-        public const float Rad2Deg = 180f / MathF.PI;
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int i) => Math.Abs(i);
         public static float Round(float f) => MathF.Round(f);
         public static float Ceil(float f) => MathF.Ceiling(f);
         public static float Floor(float f) => MathF.Floor(f);
-        public static float Sqrt(float f) => MathF.Sqrt(f);
         public static float Min(params float[] v) { float m = v[0]; foreach (float f in v) if (f < m) m = f; return m; }
         public static float Max(params float[] v) { float m = v[0]; foreach (float f in v) if (f > m) m = f; return m; }
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
@@ -186,7 +181,6 @@ namespace UnityEngine
         public static Color black => new Color(0, 0, 0);
         public static Color red => new Color(1, 0, 0);
         public static Color cyan => new Color(0, 1, 1);
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
     public static class Random

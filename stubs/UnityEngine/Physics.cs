@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Vector3 center;
 
         public Rigidbody attachedRigidbody
         {
@@ -32,7 +31,7 @@ namespace UnityEngine
         }
 
         internal virtual bool HasShape => true;
-        internal Vector3 WorldCenter => transform.TransformPoint(center);
+        internal Vector3 WorldCenter => transform.position;
         internal virtual void Bounds(out Vector3 min, out Vector3 max) { min = max = WorldCenter; }
         internal virtual bool Contains(Vector3 p) => false;
         /// <summary>Distance along the ray to the surface, or -1 when the ray misses.</summary>
@@ -165,7 +164,7 @@ namespace UnityEngine
     {
         private bool kinematic;
         public bool useGravity = true;
-        public Vector3 velocity;
+        internal Vector3 velocity;
 
         public bool isKinematic
         {

@@ -20,10 +20,10 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         internal Color startColor = Color.white;
-        public bool isPlaying { get; private set; } = true;
+        internal bool playing = true;
 
         public MainModule main => new MainModule(this);
-        public void Stop() => isPlaying = false;
+        public void Stop() => playing = false;
 
         public struct MainModule
         {
