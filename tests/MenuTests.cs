@@ -73,22 +73,23 @@ public class MenuTests
         Assert.All(new[] { test.Button_2, test.Button_4, test.Button_6, test.Button_7, test.BackButton }, b => Assert.False(b.activeSelf));
     }
 
-    [Theory]
-    [InlineData("test2", "test2")]
-    [InlineData("test3", "test3")]
-    [InlineData("map_up_test", "map_up_tuto")]
-    [InlineData("map_test_hirome", "map_test_hirome")]
-    [InlineData("map_test_enemy1", "map_test_enemy1")]
-    [InlineData("DashAbilityStage", "DashAbilityStage")]
-    [InlineData("Active_test", "Active_test")]
-    public void EachTestMenuButtonLoadsItsScene(string method, string scene)
+    [Fact]
+    public void EachTestMenuButtonLoadsItsScene()
     {
-        Game.Start("test_Menu");
-        Game.Run(0.1f);
-        typeof(test_menu).GetMethod(method).Invoke(Game.Find<test_menu>(), null);
-        Game.Run(0.1f);
-        Assert.Equal(scene, Game.Scene);
-        Assert.Empty(Engine.Errors);
+        var buttons = new[]
+        {
+            ("test2", "test2"), ("test3", "test3"), ("map_up_test", "map_up_tuto"), ("map_test_hirome", "map_test_hirome"),
+            ("map_test_enemy1", "map_test_enemy1"), ("DashAbilityStage", "DashAbilityStage"), ("Active_test", "Active_test"),
+        };
+        foreach (var (method, scene) in buttons)
+        {
+            Game.Start("test_Menu");
+            Game.Run(0.1f);
+            typeof(test_menu).GetMethod(method).Invoke(Game.Find<test_menu>(), null);
+            Game.Run(0.1f);
+            Assert.Equal(scene, Game.Scene);
+            Assert.Empty(Engine.Errors);
+        }
     }
 
     [Fact]
