@@ -55,16 +55,11 @@ namespace UnityEngine
 
     public sealed class Animator : ClipPlayer
     {
-        /// <summary>Clips named after the triggers and bools that start them.</summary>
+        /// <summary>Clips named after the triggers that start them.</summary>
         public List<AnimationClip> clips = new List<AnimationClip>();
         [NonSerialized] internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
-        public void SetBool(string name, bool value)
-        {
-            bool was = parameters.TryGetValue(name, out object v) && (bool)v;
-            parameters[name] = value;
-            if (value && !was) Play(name);
-        }
+        public void SetBool(string name, bool value) => parameters[name] = value;
 
         public void SetInteger(string name, int value) => parameters[name] = value;
 

@@ -74,7 +74,11 @@ namespace UnityEngine.Hosting
         /// <summary>Takes a built object (with its children) out of the scene as a template to instantiate.</summary>
         public static GameObject Prefab(GameObject go)
         {
-            Place(new[] { go }.Concat(Descendants(go)), false);
+            foreach (GameObject g in new[] { go }.Concat(Descendants(go)).ToList())
+            {
+                g.inScene = false;
+                objects.Remove(g);
+            }
             return go;
         }
 
@@ -191,16 +195,6 @@ namespace UnityEngine.Hosting
         {
             go.inScene = true;
             objects.Add(go);
-        }
-
-        internal static void Place(IEnumerable<GameObject> gos, bool inScene)
-        {
-            foreach (GameObject g in gos)
-            {
-                g.inScene = inScene;
-                objects.Remove(g);
-                if (inScene) objects.Add(g);
-            }
         }
 
         static IEnumerable<GameObject> Descendants(GameObject go) =>

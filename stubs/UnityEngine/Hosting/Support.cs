@@ -100,8 +100,7 @@ namespace UnityEngine.Hosting
             if (m == null) return;
             try
             {
-                object r = m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (r is IEnumerator e && name.StartsWith("On")) target.StartCoroutine(e);
+                m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null);
             }
             catch (TargetInvocationException e) { Engine.LogException(e.InnerException); }
         }
@@ -214,7 +213,6 @@ namespace UnityEngine.Hosting
             if (parent != null)
             {
                 rt.SetParent(parent, false);
-                if (root.inScene != parent.gameObject.inScene) Engine.Place(created, parent.gameObject.inScene);
             }
             else
             {
