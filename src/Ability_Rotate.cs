@@ -179,7 +179,6 @@ public class Ability_Rotate : MonoBehaviour
             trigger.EndAbility(coolTime);
 
             turnManager.InTurn = false;//ターンの受付再開
-            StartCoroutine(turnManager.TurnProcess());
 
             cubeRotate.rotateEndProcess();
         }

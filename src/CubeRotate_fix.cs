@@ -172,15 +172,21 @@ public class CubeRotate_fix : MonoBehaviour
             // Any enemy within 0.55 of the target cell blocks the roll.
             if (Vector3.Distance(rotateDest, enemy.transform.position) <= 0.55f)
             {
+                // The error cue plays only when a roll was asked for this frame.
+                if (rotatePoint != Vector3.zero)
+                {
+                    SEPlayer.playError();
+                }
                 rotateAxis = Vector3.zero;
                 rotatePoint = Vector3.zero;
                 CanMove = false;
             }
 
             //近すぎたら押し戻し
-            if (Vector3.Distance(rotateDest, enemy.transform.position) <= 0.2f)
+            if (Vector3.Distance(transform.position, enemy.transform.position) <= 0.2f)
             {
-                // Overlap closer than 0.2 snaps the cube back to where the last roll started.
+                // An enemy within 0.2 of the cube's own cell snaps the cube back to where the last
+                // roll started.
                 transform.position = latestPos;
             }
         }

@@ -19,13 +19,13 @@ public class EndGame_other : MonoBehaviour
         Application.Quit();
     }
     /// <summary>
-    /// This closes the menu and restores the time scale but leaves MenuNow in EndGame_test
-    /// unchanged, so the next Escape press closes a menu that is already hidden.
+    /// This closes the menu, restores the time scale and clears MenuNow in EndGame_test.
     /// </summary>
     public void Returngame(){
         
         endgame.Menu_UI.SetActive(false);//test
         Time.timeScale=1f;
+        endgame.MenuNow=false;
     }
     public void RestartGame()
     {

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class EndGame_test : MonoBehaviour
 {
     public GameObject Menu_UI;//test
-    private bool MenuNow;
+    public bool MenuNow;
     // Start is called before the first frame update
     void Start()
     {

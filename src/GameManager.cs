@@ -212,6 +212,7 @@ public class GameManager : MonoBehaviour
         playUI_Click();
         await Task.Delay(300);
         atomExPlayer_music.Stop();
+        MenuManager.OpenStageSelect = true;
         SceneManager.LoadScene("test_Menu");
     }
 

@@ -14,6 +14,9 @@ public class MenuManager : MonoBehaviour
 
     public System.Collections.Generic.List<SceneObject> stageObjects;
 
+    // Set by GameManager.ReturnStageSelect so that the menu opens on stage select.
+    public static bool OpenStageSelect;
+
     //音楽プレイヤー
     private CriAtomExPlayer atomExPlayer;   // プレイヤーの作成
     private CriAtomExPlayer atomExPlayer_SE;
@@ -26,6 +29,12 @@ public class MenuManager : MonoBehaviour
     {
         MainTitleGroup.SetActive(true);
         StageSelectGroup.SetActive(false);
+        if (OpenStageSelect)
+        {
+            StageSelectGroup.SetActive(true);
+            MainTitleGroup.SetActive(false);
+            OpenStageSelect = false;
+        }
         atomExPlayer = new CriAtomExPlayer();
         atomExPlayer_SE = new CriAtomExPlayer();
         acb_UI = CriAtom.GetAcb("DiceUI_SFX");

@@ -128,7 +128,10 @@ public class AbilityTests
         Game.Run(1f);
         Assert.Equal(new Vector3(4, 1, 5), Game.Player.transform.position);
         Assert.Equal("faice", Game.Top);
-        Assert.True(Game.Turns > turns);
+        Assert.Equal(turns + 1, Game.Turns);
+        GetAbility face = Game.Face("head").GetComponent<GetAbility>();
+        Assert.True(face.isLimited);
+        Assert.Equal(Game.Player.GetComponent<Ability_Rotate>().coolTime, Game.Get<int>(face, "limitedTurn"));
     }
 
     [Fact]

@@ -22,6 +22,7 @@ public static class Game
         SetStatic(typeof(GameManager), "currentBGMCueNum", 0);
         SetStatic(typeof(GameManager), "musicVolume", 1f);
         SetStatic(typeof(GameManager), "soundVolume", 1f);
+        MenuManager.OpenStageSelect = false;
         log = new System.IO.StringWriter();
         System.Console.SetOut(log);
         Engine.Load(scene);
@@ -83,7 +84,6 @@ public static class Game
         Engine.Run(seconds - down);
     }
 
-    /// <summary>A field's value, private or static (target null, with its type).</summary>
     /// <summary>Taps each key of a sequence such as "WDDS", a second each.</summary>
     public static void Keys(string keys)
     {
@@ -96,6 +96,7 @@ public static class Game
 
     public static string Top => GameObject.FindGameObjectsWithTag("Player_surface").OrderByDescending(f => f.transform.position.y).First().name;
 
+    /// <summary>A field's value, private or static (target null, with its type).</summary>
     public static T Get<T>(object target, string field) => Get<T>(target, target.GetType(), field);
 
     public static T Get<T>(object target, System.Type type, string field)

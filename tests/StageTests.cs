@@ -53,21 +53,24 @@ public class StageTests
     {
         Game.StartStage("map_test_enemy1");
         GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
-        Game.Press(KeyCode.W);
-        enemies[0].transform.position = Game.Cell + Vector3.right;
-        Game.Press(KeyCode.D, 1f, 0.02f);
-        Assert.NotEqual(enemies[0].transform.position, Game.Cell);
+        Game.Keys("WWW");
+        Assert.Equal(new Vector3(4, 1, 4), Game.Cell);
+        string top = Game.Top;
+        Game.Press(KeyCode.A);
+        Assert.Equal(new Vector3(4, 1, 4), Game.Cell);
+        Assert.Equal(top, Game.Top);
+        Assert.Contains("SE_Error_01", Game.Started("Dice_SFX"));
         enemies[0].transform.position = new Vector3(1, 1, 5);
-        enemies[1].transform.position = Game.Cell + Vector3.left;
-        Game.Press(KeyCode.A, 1f, 0.02f);
-        Assert.NotEqual(enemies[1].transform.position, Game.Cell);
-        Assert.Equal(1, Game.Turns);
+        enemies[1].transform.position = Game.Cell + Vector3.right;
+        Game.Press(KeyCode.D);
+        Assert.Equal(new Vector3(4, 1, 4), Game.Cell);
+        Assert.Equal(3, Game.Turns);
 
         foreach (GameObject e in enemies) Object.Destroy(e);
         Vector3 from = Game.Cell;
         Game.Press(KeyCode.D);
         Assert.Equal(from + Vector3.right, Game.Cell);
-        Assert.Equal(2, Game.Turns);
+        Assert.Equal(4, Game.Turns);
     }
 
     [Fact]
@@ -155,11 +158,24 @@ public class StageTests
         Game.Run(3f);
         Assert.Equal("BGM_Stage_01", Game.Started("Dice_MUSIC").Last());
         Assert.Contains("BGM_Stage_01", Game.Playing("Dice_MUSIC"));
+    }
 
+    [Fact]
+    public void ReturnStageSelectOpensTheMenuOnStageSelectAndReturnMenuOnTheTitle()
+    {
+        Game.StartStage("map_up_tuto");
         Game.Find<GameManager>().ReturnStageSelect();
         Game.Run(1f);
-        Assert.Equal("test_Menu", Game.Scene);
+        MenuManager menu = Game.Find<MenuManager>();
+        Assert.True(menu.StageSelectGroup.activeSelf);
+        Assert.False(menu.MainTitleGroup.activeSelf);
         Assert.Equal(new[] { "BGM_Title" }, Game.Playing("Dice_MUSIC"));
+
+        menu.LoadStage(1);
+        Game.Run(3f);
+        Game.Find<GameManager>().ReturnMenu();
+        Game.Run(1f);
+        Assert.True(Game.Find<MenuManager>().MainTitleGroup.activeSelf);
     }
 
     [Fact]

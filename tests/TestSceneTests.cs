@@ -52,6 +52,8 @@ public class TestSceneTests
         Game.Find<EndGame_other>().Returngame();
         Assert.False(menu.activeSelf);
         Assert.Equal(1f, Time.timeScale);
+        Game.Press(KeyCode.Escape);
+        Assert.True(menu.activeSelf);
 
         Game.Find<EndGame_other>().RestartGame();
         Game.Run(0.1f);
