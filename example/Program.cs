@@ -35,7 +35,10 @@ public static class Program
         }
     }
 
-    /// <summary>press KEY, hold KEY SECONDS, wait SECONDS, click Component.Method [ARG].</summary>
+    /// <summary>
+    /// press KEY, hold KEY SECONDS, wait SECONDS, click Component.Method [ARG], drag DX DY,
+    /// show, pick OBJECT VALUE.
+    /// </summary>
     public static void Execute(string command)
     {
         string[] f = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -58,6 +61,21 @@ public static class Program
                 break;
             case "click":
                 Click(f[1], f.Length > 2 ? f[2] : null);
+                Engine.Frame();
+                break;
+            case "drag":
+                Engine.Press(KeyCode.Mouse1);
+                Engine.MoveMouse(float.Parse(f[1], CultureInfo.InvariantCulture) / 25, float.Parse(f[2], CultureInfo.InvariantCulture) / 25);
+                Engine.Run(0.5f);
+                Engine.MoveMouse(0, 0);
+                Engine.Release(KeyCode.Mouse1);
+                Engine.Run(0.5f);
+                break;
+            case "show":
+                Show();
+                break;
+            case "pick":
+                Pick(f[1], float.Parse(f[2], CultureInfo.InvariantCulture));
                 Engine.Frame();
                 break;
             default:
@@ -83,6 +101,29 @@ public static class Program
             return;
         }
         throw new ArgumentException("no active object with " + typeName);
+    }
+
+    /// <summary>A line for each active text, on screen or in the scene, and each active slider.</summary>
+    public static void Show()
+    {
+        foreach (GameObject go in Engine.SceneObjects)
+        {
+            string text = go.TryGetComponent(out UnityEngine.UI.Text t) && t.enabled ? t.text
+                : go.TryGetComponent(out TMPro.TMP_Text tmp) && tmp.enabled ? tmp.text : null;
+            if (text != null) Console.WriteLine($"[text] {go.name}: {text.Replace("\n", " / ")}");
+            if (go.TryGetComponent(out UnityEngine.UI.Slider slider) && slider.enabled)
+                Console.WriteLine($"[slider] {go.name}: {slider.value.ToString(CultureInfo.InvariantCulture)}");
+        }
+    }
+
+    /// <summary>Sets the dropdown or slider on the named active object as a user's choice does.</summary>
+    public static void Pick(string name, float value)
+    {
+        GameObject go = Engine.SceneObjects.FirstOrDefault(g => g.name == name)
+            ?? throw new ArgumentException("no active object " + name);
+        if (go.TryGetComponent(out TMPro.TMP_Dropdown dropdown)) dropdown.value = (int)value;
+        else if (go.TryGetComponent(out UnityEngine.UI.Slider slider)) slider.value = value;
+        else throw new ArgumentException(name + " has no dropdown or slider");
     }
 
     /// <summary>One line: scene, time, the player's cell and top face, HP, turns, enemies left, panels shown.</summary>

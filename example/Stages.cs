@@ -212,20 +212,19 @@ public static class Stages
     {
         var main = Build.Obj("Main Camera", null, player + new Vector3(0, 5, -7), "MainCamera");
         main.Add<Camera>();
-        main.transform.LookAt(player);
+        main.Add<CinemachineBrain>();
         var set = Build.Obj("CamSet");
-        set.Add<CinemachineBrain>();
         var switchCam = set.Add<SwitchCam>();
-        CinemachineVirtualCamera Cam(string name, Vector3 offset)
+        CinemachineVirtualCamera Cam(string name, Vector3 offset, bool follow = true)
         {
             var cam = set.Child(name, player + offset);
             cam.transform.LookAt(player);
             cam.Add<CinemachineComposer>();
-            cam.Add<playerFollowCamera>();
+            if (follow) cam.Add<playerFollowCamera>();
             return cam.Add<CinemachineVirtualCamera>();
         }
         switchCam.vCam1 = Cam("vCam1", new Vector3(0, 5, -7));
         switchCam.vCam2 = Cam("vCam2", new Vector3(-7, 5, 0));
-        switchCam.vCam3 = Cam("vCam3", new Vector3(7, 1.5f, 4));
+        switchCam.vCam3 = Cam("vCam3", new Vector3(7, 1.5f, 4), false);
     }
 }

@@ -98,8 +98,9 @@ public static class TestScenes
         cube.Add<DashSmokePos>().smokeParticle_Prefab = Build.Prefab("DashSmoke", p => p.Add<ParticleSystem>());
 
         var walker = Build.Obj("Walker", null, new Vector3(0, 0.5f, -2));
-        walker.Add<CharacterController>();
+        walker.Add<CharacterController>().center = new Vector3(0, 1, 0);
         walker.Add<OnJudge>();
+        walker.Add<WalkerControl>();
         var ball = Build.Obj("FallingBall", null, new Vector3(8, 2, 8));
         ball.Add<Rigidbody>();
         ball.Add<Fall_Return>();

@@ -14,9 +14,11 @@ public class DropdownSampleTests
         sample.OnButtonClick();
         Assert.Equal("Error: Please make a selection", text.text);
 
-        GameObject.Find("Dropdown").GetComponent<TMP_Dropdown>().value = 2;
-        GameObject.Find("DropdownWithPlaceholder").GetComponent<TMP_Dropdown>().value = 1;
+        Program.Execute("pick Dropdown 2");
+        Program.Execute("pick DropdownWithPlaceholder 1");
         sample.OnButtonClick();
         Assert.Equal("Selected values:\n2 - 1", text.text);
+        Program.Execute("show");
+        Assert.Contains("[text] SelectedText: Selected values: / 2 - 1", Game.Log);
     }
 }

@@ -43,6 +43,18 @@ public class EnemyTests
     }
 
     [Fact]
+    public void AChaserMarksAndStepsAroundAPit()
+    {
+        Game.StartStage("map_test_enemy1");
+        GameObject chaser = Enemies[1];
+        Game.Keys("DDADA");
+        Assert.Equal(new Vector3(5, 0, 3), Game.Named("MoveRange(Clone)").Single().transform.position);
+        Game.Keys("D");
+        Assert.Equal(new Vector3(5, 1, 3), chaser.transform.position);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void AnAttackCostsTheGivenDamageShakesTheCameraAndAtZeroEndsTheGame()
     {
         Game.StartStage("map_test_enemy1");
@@ -141,9 +153,11 @@ public class EnemyTests
     public void AnEnemyThatEndsAMoveOverAPitFallsAndIsRemoved()
     {
         Game.StartStage("map_test_enemy1");
-        GameObject enemy = Enemies[0];
+        GameObject enemy = Enemies[1];
         enemy.transform.position = new Vector3(6, 1, 3);
-        Game.Keys("DDA");
+        Game.Keys("WS");
+        enemy.GetComponent<Enemy>().targetPos = new Vector3(6, 1, 2);
+        Game.Keys("W");
         Assert.False(enemy.GetComponent<Rigidbody>().isKinematic);
         Game.Run(2f);
         Assert.True(enemy == null);

@@ -11,6 +11,7 @@ public class MenuTests
         Game.Run(0.1f);
         var menu = Game.Find<MenuManager>();
         Assert.Equal(new[] { "BGM_Title" }, Game.Playing("Dice_MUSIC"));
+        Assert.Contains("[sound] Dice_MUSIC BGM_Title", Game.Log);
         Assert.True(menu.MainTitleGroup.activeSelf);
         Assert.False(menu.StageSelectGroup.activeSelf);
 

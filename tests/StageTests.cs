@@ -199,6 +199,8 @@ public class StageTests
         GameObject item = GameObject.Find("DashAbility_Item");
         Vector3 toCam = (cams.vCam2.transform.position - item.transform.position).normalized;
         Assert.True(Vector3.Dot(item.transform.forward, toCam) > 0.999f);
+        Assert.Equal(cams.vCam2.transform.position, Camera.main.transform.position);
+        Assert.True(Vector3.Dot(Game.Find<EnemyHPRotate>().transform.forward, cams.vCam2.transform.forward) > 0.999f);
         Game.Press(KeyCode.C);
         Assert.Same(cams.vCam1.gameObject, cams.GetActiveCam());
     }

@@ -138,26 +138,22 @@ public class TestSceneTests
     }
 
     [Fact]
-    public void AMapTipStoodOnLongEnoughFallsAndGoesAfterTouchingTheField()
+    public void TheWalkerStopsAtACubeAndATileItStandsOnForFiveSecondsFallsAndGoesAfterTheField()
     {
         Game.Start("test3");
-        GameObject walker = GameObject.Find("Walker"), tip = GameObject.Find("MapTip_0_-2");
-        var hit = new ControllerColliderHit { gameObject = tip };
-        for (int i = 0; i < 200; i++)
-        {
-            Messages.Send(walker, "OnControllerColliderHit", hit);
-            Engine.Frame();
-        }
+        Transform walker = GameObject.Find("Walker").transform;
+        GameObject tip = GameObject.Find("MapTip_1_-1");
+        Game.Press(KeyCode.I, 1.5f, 1.5f);
+        Assert.Equal(new Vector3(0, 0.5f, -1), walker.position);
+        Game.Press(KeyCode.L, 4.8f, 0.5f);
+        Assert.True((walker.position - new Vector3(1, 0.5f, -1)).magnitude < 1e-3f);
         Assert.True(tip.GetComponent<Rigidbody>().isKinematic);
-        for (int i = 0; i < 60; i++)
-        {
-            Messages.Send(walker, "OnControllerColliderHit", hit);
-            Engine.Frame();
-        }
+        Game.Run(0.4f);
         Assert.False(tip.GetComponent<Rigidbody>().isKinematic);
+        Assert.True(GameObject.Find("MapTip_0_-1").GetComponent<Rigidbody>().isKinematic);
         Game.Run(2f);
         Assert.True(tip == null);
-        Assert.True(GameObject.Find("MapTip_0_-1") != null);
+        Assert.Equal(-2.5f, walker.position.y, 3);
     }
 
     [Fact]

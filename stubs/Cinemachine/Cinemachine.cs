@@ -1,6 +1,9 @@
-// Stand-in for Cinemachine: virtual cameras with their priority, look-at target and composer, and
-// the brain, as plain holders.
+// Stand-in for Cinemachine: virtual cameras with their priority, look-at target and composer as
+// plain holders, and the brain, which puts its own object at the live virtual camera's pose each
+// frame after the scripts' LateUpdate.
+using System.Linq;
 using UnityEngine;
+using UnityEngine.Hosting;
 
 namespace Cinemachine
 {
@@ -25,5 +28,14 @@ namespace Cinemachine
 
     public sealed class CinemachineBrain : Behaviour
     {
+        /// <summary>The live camera is the active one of highest Priority.</summary>
+        internal void Drive()
+        {
+            CinemachineVirtualCamera live = Engine.SceneObjects.Select(g => g.GetComponent<CinemachineVirtualCamera>())
+                .Where(c => c != null && c.enabled).OrderByDescending(c => c.Priority).FirstOrDefault();
+            if (!enabled || live == null) return;
+            transform.position = live.transform.position;
+            transform.rotation = live.transform.rotation;
+        }
     }
 }

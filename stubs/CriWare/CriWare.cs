@@ -1,7 +1,8 @@
 // Stand-in for CRIWARE ADX2 (CriWare): cue sheets read from the placeholder files in
 // StreamingAssets (a cue name, its length in seconds, and "loop" for a track that loops, a line
 // each, in cue-list order), players that keep what they play, playbacks that are Playing until
-// stopped or their cue's length has passed, category volumes and AISAC values. No sound is made.
+// stopped or their cue's length has passed, category volumes and AISAC values. No sound is made:
+// each start prints "[sound] SHEET CUE".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -138,6 +139,7 @@ namespace CriWare
             var s = new CriAtomExPlayback.State { sheet = acb.sheet, cue = cue.Value, startedAt = CriAtom.Now, player = this };
             playbacks.Add(s);
             CriAtom.started.Add(s);
+            Console.WriteLine("[sound] " + acb.sheet + " " + cue.Value.name);
             return new CriAtomExPlayback { state = s };
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics: Box and Sphere colliders (CharacterController as a type only),
+// Stand-in for Unity's physics: Box and Sphere colliders, a CharacterController that moves as a box,
 // Rigidbody with gravity and no collision response, ray queries, layers, and each step's trigger and
 // collision messages.
 using System;
@@ -144,10 +144,57 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Present as a type; it takes no part in queries or contacts.</summary>
+    [Flags]
+    public enum CollisionFlags
+    {
+        None = 0,
+        Sides = 1,
+        Above = 2,
+        Below = 4,
+    }
+
+    /// <summary>
+    /// Takes no part in queries or contacts; Move sweeps its box (radius across, height tall, about
+    /// center) an axis at a time and stops at the faces of the non-trigger colliders that it meets.
+    /// </summary>
     public sealed class CharacterController : Collider
     {
+        public Vector3 center;
+        public float height = 2f;
+        public float radius = 0.5f;
+
         internal override bool HasShape => false;
+
+        /// <summary>Sends OnControllerColliderHit to this object's scripts once for each collider met, the floor included.</summary>
+        public CollisionFlags Move(Vector3 motion)
+        {
+            const float e = 1e-4f;
+            var flags = CollisionFlags.None;
+            var met = new List<Collider>();
+            Vector3 half = new Vector3(radius, height / 2, radius);
+            foreach (Vector3 axis in new[] { Vector3.right, Vector3.forward, Vector3.up })
+            {
+                float d = Vector3.Dot(motion, axis);
+                if (d == 0) continue;
+                Vector3 p = transform.position + axis * d, lo = p + center - half, hi = p + center + half;
+                float reach = Vector3.Dot(p, axis);
+                foreach (Collider c in Engine.Colliders())
+                {
+                    if (c.isTrigger || c.gameObject == gameObject) continue;
+                    c.Bounds(out Vector3 min, out Vector3 max);
+                    if (lo.x >= max.x - e || hi.x <= min.x + e || lo.y >= max.y - e || hi.y <= min.y + e ||
+                        lo.z >= max.z - e || hi.z <= min.z + e) continue;
+                    float face = d > 0 ? Vector3.Dot(min - center - half, axis) : Vector3.Dot(max - center + half, axis);
+                    reach = d > 0 ? Math.Min(reach, face) : Math.Max(reach, face);
+                    if (!met.Contains(c)) met.Add(c);
+                    flags |= axis != Vector3.up ? CollisionFlags.Sides : d < 0 ? CollisionFlags.Below : CollisionFlags.Above;
+                }
+                transform.position = p + axis * (reach - Vector3.Dot(p, axis));
+            }
+            foreach (Collider c in met)
+                Messages.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { gameObject = c.gameObject });
+            return flags;
+        }
     }
 
     public class ControllerColliderHit

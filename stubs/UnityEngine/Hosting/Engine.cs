@@ -142,6 +142,8 @@ namespace UnityEngine.Hosting
                         if (c is Video.VideoPlayer v && v.enabled) v.Tick(Time.deltaTime);
                     }
             Broadcast("LateUpdate");
+            foreach (GameObject g in SceneObjects)
+                if (g.TryGetComponent(out Cinemachine.CinemachineBrain brain)) brain.Drive();
 
             foreach (var d in destroys.Where(d => d.at <= Time.time + 1e-5f).ToList())
             {
