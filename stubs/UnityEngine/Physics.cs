@@ -154,14 +154,13 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Takes no part in queries or contacts; Move sweeps its box (radius across, height tall, about
-    /// center) an axis at a time and stops at the faces of the non-trigger colliders that it meets.
+    /// Takes no part in queries or contacts; Move sweeps its box (Unity's default capsule of height 2
+    /// and radius 0.5, about center) an axis at a time and stops at the faces of the non-trigger
+    /// colliders that it meets.
     /// </summary>
     public sealed class CharacterController : Collider
     {
         public Vector3 center;
-        public float height = 2f;
-        public float radius = 0.5f;
 
         internal override bool HasShape => false;
 
@@ -171,7 +170,7 @@ namespace UnityEngine
             const float e = 1e-4f;
             var flags = CollisionFlags.None;
             var met = new List<Collider>();
-            Vector3 half = new Vector3(radius, height / 2, radius);
+            Vector3 half = new Vector3(0.5f, 1f, 0.5f);
             foreach (Vector3 axis in new[] { Vector3.right, Vector3.forward, Vector3.up })
             {
                 float d = Vector3.Dot(motion, axis);
