@@ -172,11 +172,6 @@ public class CubeRotate_fix : MonoBehaviour
             // Any enemy within 0.55 of the target cell blocks the roll.
             if (Vector3.Distance(rotateDest, enemy.transform.position) <= 0.55f)
             {
-                // The error cue plays only when a roll was asked for this frame.
-                if (rotatePoint != Vector3.zero)
-                {
-                    SEPlayer.playError();
-                }
                 rotateAxis = Vector3.zero;
                 rotatePoint = Vector3.zero;
                 CanMove = false;

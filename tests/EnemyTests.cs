@@ -150,16 +150,37 @@ public class EnemyTests
     }
 
     [Fact]
-    public void AnEnemyThatEndsAMoveOverAPitFallsAndIsRemoved()
+    public void AKnockedBackEnemyChasesBackAndTheSecondStrikeKillsIt()
+    {
+        Game.StartStage("DashAbilityStage");
+        GameObject enemy = Enemies[0];
+        Game.Keys("WWDSDDDDDADAD");
+        Assert.Equal(new Vector3(9, 1, 2), enemy.transform.position);
+        Game.Press(KeyCode.Space);
+        Game.Press(KeyCode.S);
+        Assert.Equal(new Vector3(9, 0.5f, 1), enemy.transform.position);
+        Game.Press(KeyCode.Space);
+        Game.Keys("AD");
+        Game.Press(KeyCode.Space);
+        Game.Press(KeyCode.S);
+        Game.Run(1f);
+        Assert.Contains("destroyEnemy", Game.Log);
+        Assert.Empty(Enemies);
+        Assert.Single(Game.Named("HealItem(Clone)"));
+    }
+
+    [Fact]
+    public void AChaserThatStepsOntoAFallenCrackFallsAndIsRemoved()
     {
         Game.StartStage("map_test_enemy1");
-        GameObject enemy = Enemies[1];
-        enemy.transform.position = new Vector3(6, 1, 3);
-        Game.Keys("WS");
-        enemy.GetComponent<Enemy>().targetPos = new Vector3(6, 1, 2);
-        Game.Keys("W");
-        Assert.False(enemy.GetComponent<Rigidbody>().isKinematic);
+        GameObject patrol = Enemies[0];
+        Game.Keys("WWAS");
+        Assert.False(Game.Find<Floor_Crack>().GetComponent<Collider>().enabled);
+        Game.Keys("DD");
+        Assert.Contains("Enemy_PatrolFall", Game.Log);
+        Assert.False(patrol.GetComponent<Rigidbody>().isKinematic);
         Game.Run(2f);
-        Assert.True(enemy == null);
+        Assert.True(patrol == null);
+        Assert.Single(Enemies);
     }
 }

@@ -59,7 +59,8 @@ public class StageTests
         Game.Press(KeyCode.A);
         Assert.Equal(new Vector3(4, 1, 4), Game.Cell);
         Assert.Equal(top, Game.Top);
-        Assert.Contains("SE_Error_01", Game.Started("Dice_SFX"));
+        Assert.Equal(3, Game.Turns);
+        Assert.DoesNotContain("SE_Error_01", Game.Started("Dice_SFX"));
         enemies[0].transform.position = new Vector3(1, 1, 5);
         enemies[1].transform.position = Game.Cell + Vector3.right;
         Game.Press(KeyCode.D);

@@ -189,6 +189,7 @@ namespace UnityEngine.Hosting
             scenes[index].build();
             Suspend(false);
             ActivateAll(objects.Skip(first).ToList());
+            AI.NavMesh.Bake();
         }
 
         internal static void Suspend(bool on) => suspended += on ? 1 : -1;
