@@ -36,8 +36,8 @@ public static class Program
     }
 
     /// <summary>
-    /// press KEY, hold KEY SECONDS, wait SECONDS, click Component.Method [ARG], drag DX DY,
-    /// show, pick OBJECT VALUE.
+    /// press KEY [KEY...] (pressed together), hold KEY SECONDS, wait SECONDS,
+    /// click Component.Method [ARG], drag DX DY, show, pick OBJECT VALUE.
     /// </summary>
     public static void Execute(string command)
     {
@@ -45,9 +45,9 @@ public static class Program
         switch (f[0])
         {
             case "press":
-                Engine.Press(Key(f[1]));
+                foreach (string key in f.Skip(1)) Engine.Press(Key(key));
                 Engine.Run(0.1f);
-                Engine.Release(Key(f[1]));
+                foreach (string key in f.Skip(1)) Engine.Release(Key(key));
                 Engine.Run(0.9f);
                 break;
             case "hold":

@@ -46,7 +46,7 @@ public class Ability_Attack : MonoBehaviour
         AttackObj.SetActive(false);
         AttackEffectObj.SetActive(false);
         attackDir = Vector3.zero;
-        attackDirRotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, transform.rotation.z);
+        attackDirRotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
         pInput = GetComponent<Player_InputAxis>(); 
         SEPlayer=GetComponent<Player_SEPlayer>();
         rotate = GetComponent<CubeRotate_fix>();
@@ -88,32 +88,32 @@ public class Ability_Attack : MonoBehaviour
         {
             attackDir = new Vector3(transform.position.x, transform.position.y,
                 transform.position.z + 0.5f);
-            attackDirRotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y,
-                transform.rotation.z);
+            attackDirRotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y,
+                transform.eulerAngles.z);
             StartCoroutine(attackProcess());
         }
-        if (v == -1)
+        else if (v == -1)
         {
             attackDir = new Vector3(transform.position.x, transform.position.y,
                 transform.position.z - 0.5f);
-            attackDirRotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y+180,
-                transform.rotation.z);
+            attackDirRotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y+180,
+                transform.eulerAngles.z);
             StartCoroutine(attackProcess());
         }
-        if (h == -1)
+        else if (h == -1)
         {
             attackDir = new Vector3(transform.position.x - 0.5f, transform.position.y,
                 transform.position.z);
-            attackDirRotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y-90,
-                transform.rotation.z);
+            attackDirRotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y-90,
+                transform.eulerAngles.z);
             StartCoroutine(attackProcess());
         }
-        if (h == 1)
+        else if (h == 1)
         {
             attackDir = new Vector3(transform.position.x + 0.5f, transform.position.y,
                 transform.position.z);
-            attackDirRotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y+90,
-                transform.rotation.z);
+            attackDirRotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y+90,
+                transform.eulerAngles.z);
             StartCoroutine(attackProcess());
         }
     }

@@ -86,18 +86,18 @@ public class Abillity_Attack_Range : MonoBehaviour
             StartCoroutine(Shoot(Vector3.forward));
         }
 
-        if (v == -1)
+        else if (v == -1)
         {
             gso.SetSearchRange(transform.position, 0, 0, attackRange, true);
             StartCoroutine(Shoot(-Vector3.forward));
         }
 
-        if (h == -1)
+        else if (h == -1)
         {
             gso.SetSearchRange(transform.position, attackRange, 0, 0, true);
             StartCoroutine(Shoot(-Vector3.right));
         }
-        if (h == 1)
+        else if (h == 1)
         {
             gso.SetSearchRange(transform.position, attackRange, 0, 0, true);
             StartCoroutine(Shoot(Vector3.right));
@@ -143,7 +143,7 @@ public class Abillity_Attack_Range : MonoBehaviour
         {
             if(mapObj.Obj == null)
             {
-                yield return null;
+                continue;
             }
             float dis = Vector3.Distance(this.transform.position, mapObj.Obj.transform.position);
 

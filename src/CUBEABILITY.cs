@@ -32,7 +32,7 @@ public class CUBEABILITY : MonoBehaviour
     void Start()
     {
         slideTargetPosition = transform.position;
-        targetRotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, transform.rotation.z);
+        targetRotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
     }
 
     // Update is called once per frame
@@ -165,30 +165,26 @@ public class CUBEABILITY : MonoBehaviour
         {
             if (Input.GetKeyDown(KeyCode.W))
             {
-                targetRotation = Quaternion.Euler(transform.rotation.x + 90, transform.rotation.y, transform.rotation.z);
+                targetRotation = Quaternion.Euler(transform.eulerAngles.x + 90, transform.eulerAngles.y, transform.eulerAngles.z);
                 RotateON = false;
-                targetRotation = transform.rotation;
             }
 
             if (Input.GetKeyDown(KeyCode.S))
             {
-                targetRotation = Quaternion.Euler(transform.rotation.x - 90, transform.rotation.y, transform.rotation.z);
+                targetRotation = Quaternion.Euler(transform.eulerAngles.x - 90, transform.eulerAngles.y, transform.eulerAngles.z);
                 RotateON = false;
-                targetRotation = transform.rotation;
             }
 
             if (Input.GetKeyDown(KeyCode.A))
             {
-                targetRotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, transform.rotation.z + 90);
+                targetRotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z + 90);
                 RotateON = false;
-                targetRotation = transform.rotation;
             }
 
             if (Input.GetKeyDown(KeyCode.D))
             {
-                targetRotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, transform.rotation.z - 90);
+                targetRotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z - 90);
                 RotateON = false;
-                targetRotation = transform.rotation;
             }
         }
 

@@ -13,9 +13,6 @@ public class DashSmokePos : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // This extra GameObject is replaced on the next line and stays in the scene.
-        smokeParticle = new GameObject();
-
         pos = this.transform.position + new Vector3(0, -0.5f, 0);
         smokeParticle = Instantiate(smokeParticle_Prefab, pos, Quaternion.identity);
     }

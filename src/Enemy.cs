@@ -206,8 +206,8 @@ public class Enemy : MonoBehaviour
         NavMesh.CalculatePath(transform.position, targetPos, NavMesh.AllAreas, path);
 
         //経路保存
-        path.GetCornersNonAlloc(positions);
-        MinPos = positions[currentPositionIndex];
+        // Without a corner past the start (no path), the step heads straight for the target.
+        MinPos = path.GetCornersNonAlloc(positions) > currentPositionIndex ? positions[currentPositionIndex] : targetPos;
 
         Debug.DrawLine(transform.position, this.targetPos, Color.red);
 
@@ -284,6 +284,8 @@ public class Enemy : MonoBehaviour
     //周りの床を探索し、その座標を一つランダムで選び移動場所に使用する
     IEnumerator SetRandomTargetPos()
     {
+        InAttack = false;
+
         // The search needs a physics step before results can be read, hence the wait below.
         gso.SetSearchRange(1, 0, 1, true);
         gso.SearchObj();

@@ -68,13 +68,13 @@ public class EnemyHP : MonoBehaviour
         {
             canDamage = false;
 
-            Enemyhp -= 1;
+            Enemyhp -= giveDamage;
 
             StartCoroutine(knockBack.StartKnockBack());
             SEPlayer.Play_Damage();
 
             // At 0 or below the death sequence starts. For example, hp 3 dies on the third
-            // accepted hit.
+            // accepted hit of damage 1.
             if(Enemyhp <= 0)
             {
                 StartCoroutine(DestroyEnemy());

@@ -123,6 +123,7 @@ public class Enemy_KnockBack : MonoBehaviour
                 effectSpawnPos = transform.position;
             }
             Instantiate(damageParticle, effectSpawnPos, Quaternion.identity);       //  攻撃コライダー接触位置が取れなかった場合はエネミー位置でエフェクト生成
+            effectSpawnPos = Vector3.zero;
             isAttacked = true;
             StartCoroutine(knockBackProcess(targetPos));
         }

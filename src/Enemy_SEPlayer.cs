@@ -32,6 +32,12 @@ public class Enemy_SEPlayer : MonoBehaviour
 
     }
 
+    // The player is released with the enemy.
+    void OnDestroy()
+    {
+        atomExPlayer.Dispose();
+    }
+
     /// <summary>
     /// cueNum indexes the cue list directly, so it must be below the number of cues in the sheet.
     /// </summary>

@@ -111,6 +111,12 @@ public class GameManager : MonoBehaviour
         }
     }
 
+    // The SE player is released with the manager; the music player is kept for the next stage.
+    void OnDestroy()
+    {
+        atomExPlayer_SE.Dispose();
+    }
+
     public IEnumerator StartLevel()
     {
         pInput.control = false;
@@ -147,6 +153,7 @@ public class GameManager : MonoBehaviour
         pInput.control = false;
         // Cue indexes 6 and 7 are the clear and game-over tracks by position in the Dice_MUSIC cue
         // list.
+        atomExPlayer_music.Stop();
         atomExPlayer_music.SetCue(atomAcb, cueInfoList[6].name);
         atomExPlayer_music.Start();
         playerCanvas.SetActive(false);

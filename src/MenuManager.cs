@@ -52,6 +52,13 @@ public class MenuManager : MonoBehaviour
 
     }
 
+    // The players are released when the menu is left.
+    void OnDestroy()
+    {
+        atomExPlayer.Dispose();
+        atomExPlayer_SE.Dispose();
+    }
+
     public void StartStageSelect()
     {
         StageSelectGroup.SetActive(true);

@@ -218,15 +218,15 @@ public class MovementSupport : MonoBehaviour
                     if (!this.contactDirs.Contains(dir))
                     {
                         this.contactDirs.Add(dir);
-                        //IceObstacleのとき、floorContactDirsに入れないように
-                        if (hit.collider.CompareTag("Floor") && !hit.collider.gameObject.TryGetComponent(out Floor_IceObstacle ice))
-                        {
-                            floorContactDirs.Add(dir);
-                        } 
-                        else
-                        {
-                            floorContactDirs.Remove(dir);
-                        }
+                    }
+                    //IceObstacleのとき、floorContactDirsに入れないように
+                    if (hit.collider.CompareTag("Floor") && !hit.collider.gameObject.TryGetComponent(out Floor_IceObstacle ice))
+                    {
+                        if (!floorContactDirs.Contains(dir)) floorContactDirs.Add(dir);
+                    } 
+                    else
+                    {
+                        floorContactDirs.Remove(dir);
                     }
                     Debug.DrawRay(transform.position, dir * rayDis, Color.red);
                 }

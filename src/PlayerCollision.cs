@@ -23,15 +23,10 @@ public class DownCollision : MonoBehaviour
     void OnTriggerStay(Collider collider)
     {
 
-        // Any non-Wall collider staying inside sets the flag false, so the last collider reported
-        // in a step decides it.
+        // Only a Wall-tagged collider sets the flag; other colliders inside leave it as it is.
         if (collider.gameObject.tag == "Wall")
         {
             DownCol = true;
-        }
-        else
-        {
-            DownCol = false;
         }
     }
 
@@ -67,10 +62,6 @@ public class LeftCollision : MonoBehaviour
         {
             UnityEngine.Debug.Log("Hit");
             LeftCol = true;
-        }
-        else
-        {
-            LeftCol = false;
         }
     }
 
@@ -122,17 +113,17 @@ public class PlayerMove : MonoBehaviour
             RightMove();
         }
 
-        if (Input.GetKeyDown(KeyCode.LeftArrow ) && !LeftCol.GetComponent<LeftCollision>().LeftCol)
+        else if (Input.GetKeyDown(KeyCode.LeftArrow ) && !LeftCol.GetComponent<LeftCollision>().LeftCol)
         {
             LeftMove();
         }
 
-        if (Input.GetKeyDown(KeyCode.UpArrow) && !UpCol.GetComponent<UpCollision>().UpCol)
+        else if (Input.GetKeyDown(KeyCode.UpArrow) && !UpCol.GetComponent<UpCollision>().UpCol)
         {
             UpMove();
         }
 
-        if (Input.GetKeyDown(KeyCode.DownArrow) && !DownCol.GetComponent<DownCollision>().DownCol)
+        else if (Input.GetKeyDown(KeyCode.DownArrow) && !DownCol.GetComponent<DownCollision>().DownCol)
         {
             DownMove();
         }
@@ -238,10 +229,6 @@ public class RightCollision : MonoBehaviour
         {
             RightCol = true;
         }
-        else
-        {
-            RightCol = false;
-        }
     }
 
     void OnTriggerExit(Collider collider)
@@ -271,10 +258,6 @@ public class UpCollision : MonoBehaviour
         if (collider.gameObject.tag == "Wall")
         {
             UpCol = true;
-        }
-        else
-        {
-            UpCol = false;
         }
     }
 

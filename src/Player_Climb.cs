@@ -170,20 +170,20 @@ public class Player_Climb : MonoBehaviour
             RotateAxis = Vector3.right;
             StartCoroutine(RotateClimbProcess());
         }
-        if (Input.GetKeyDown(KeyCode.S) && canClimbDirs.Contains(-Vector3.forward))
+        else if (Input.GetKeyDown(KeyCode.S) && canClimbDirs.Contains(-Vector3.forward))
         {
             RotatePoint = this.transform.position + new Vector3(0f, cubeSizeHalf, -cubeSizeHalf);
             RotateAxis = -Vector3.right;
             StartCoroutine(RotateClimbProcess());
         }
 
-        if (Input.GetKeyDown(KeyCode.A) && canClimbDirs.Contains(-Vector3.right))
+        else if (Input.GetKeyDown(KeyCode.A) && canClimbDirs.Contains(-Vector3.right))
         {
             RotatePoint = this.transform.position + new Vector3(-cubeSizeHalf, cubeSizeHalf, 0f);
             RotateAxis = Vector3.forward;
             StartCoroutine(RotateClimbProcess());
         }
-        if (Input.GetKeyDown(KeyCode.D) && canClimbDirs.Contains(Vector3.right))
+        else if (Input.GetKeyDown(KeyCode.D) && canClimbDirs.Contains(Vector3.right))
         {
             RotatePoint = this.transform.position + new Vector3(cubeSizeHalf, cubeSizeHalf, 0f);
             RotateAxis = -Vector3.forward;
@@ -192,8 +192,7 @@ public class Player_Climb : MonoBehaviour
     }
 
     private void JumpClimb() {
-        // Several keys in one frame could start more than one coroutine, since each branch is
-        // checked on its own.
+        // Of several keys in one frame, only the first that applies starts a climb.
         if (isClimb || !canClimbDirs.Any()) { return; }
 
         if (Input.GetKeyDown(KeyCode.W) && canClimbDirs.Contains(Vector3.forward))
@@ -204,7 +203,7 @@ public class Player_Climb : MonoBehaviour
             climbPos = this.transform.position + new Vector3(0,1,1);
             StartCoroutine(JumpClimbProcess());
         }
-        if (Input.GetKeyDown(KeyCode.S) && canClimbDirs.Contains(-Vector3.forward))
+        else if (Input.GetKeyDown(KeyCode.S) && canClimbDirs.Contains(-Vector3.forward))
         {
             RotatePoint = this.transform.position + new Vector3(0f, cubeSizeHalf, -cubeSizeHalf);
             RotateAxis = -Vector3.right;
@@ -212,14 +211,14 @@ public class Player_Climb : MonoBehaviour
             StartCoroutine(JumpClimbProcess());
         }
 
-        if (Input.GetKeyDown(KeyCode.A) && canClimbDirs.Contains(-Vector3.right))
+        else if (Input.GetKeyDown(KeyCode.A) && canClimbDirs.Contains(-Vector3.right))
         {
             RotatePoint = this.transform.position + new Vector3(-cubeSizeHalf, cubeSizeHalf, 0f);
             RotateAxis = Vector3.forward;
             climbPos = this.transform.position + new Vector3(-1, 1, 0);
             StartCoroutine(JumpClimbProcess());
         }
-        if (Input.GetKeyDown(KeyCode.D) && canClimbDirs.Contains(Vector3.right))
+        else if (Input.GetKeyDown(KeyCode.D) && canClimbDirs.Contains(Vector3.right))
         {
             RotatePoint = this.transform.position + new Vector3(cubeSizeHalf, cubeSizeHalf, 0f);
             RotateAxis = -Vector3.forward;

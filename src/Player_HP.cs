@@ -86,8 +86,8 @@ public class Player_HP : MonoBehaviour
 			switchCam.GetActiveCam().GetComponent<playerFollowCamera>().Shake(0.16f,0.14f);
 		}
 		Instantiate(AttackedEffect, A_pos, transform.rotation);
-		// Every hit that leaves HP at or below zero starts another Death coroutine.
-		if(HP<= 0f)
+		// Only the hit that takes HP to zero or below starts the Death coroutine.
+		if(HP<= 0f && HP + damage > 0f)
         {
             StartCoroutine(Death());
         }

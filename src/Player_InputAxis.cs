@@ -90,11 +90,11 @@ public class Player_InputAxis : MonoBehaviour
                 {
                     h = 0;
                     //plus the sign
-                    if (vertical > 0)
+                    if (_v > 0)
                     {
                         v = 1;
                     }
-                    else if (vertical < 0)
+                    else if (_v < 0)
                     {
                         v = -1;
                     }

@@ -35,6 +35,14 @@ public class Player_SEPlayer : MonoBehaviour
     void Update()
     {
     }
+
+    // The players are released with the component.
+    void OnDestroy()
+    {
+        atomExPlayer.Dispose();
+        fadePlayer.Dispose();
+        barkPlayer.Dispose();
+    }
     #endregion
 
     #region //■SEMethod
@@ -99,15 +107,17 @@ public class Player_SEPlayer : MonoBehaviour
     //フェードアウトで停止
     public void stopSE_Fade(CriAtomExPlayback playback,float miriSecond)
     {
-        // The release time stays set after this call until the next playSE resets it.
+        // The release time reaches the playback before it stops, and stays set after this call
+        // until the next playSE resets it.
         atomExPlayer.SetEnvelopeReleaseTime(miriSecond);
-        playback.Stop();
         atomExPlayer.Update(playback);
+        playback.Stop();
     }
 
     //フェードアウトで停止
     public void stopSE_Fade(float miriSecond){
         atomExPlayer.SetEnvelopeReleaseTime(miriSecond);
+        atomExPlayer.UpdateAll();
         atomExPlayer.Stop();
     }
     

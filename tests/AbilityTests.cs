@@ -73,6 +73,13 @@ public class AbilityTests
         Assert.Equal(Color.white.g, guide.transform.GetChild(0).GetComponent<TextMeshPro>().color.g);
         Game.Press(KeyCode.S);
         Assert.Equal(new Vector3(3, 1, 5), Game.Cell);
+
+        Game.Press(KeyCode.W);
+        Game.Press(KeyCode.Space);
+        Assert.Contains("SE_AbilityReady_Loop_01", Game.Playing("Dice_SFX"));
+        Game.Find<GameManager>().RestartGame();
+        Game.Run(1f);
+        Assert.DoesNotContain("SE_AbilityReady_Loop_01", Game.Playing("Dice_SFX"));
     }
 
     [Fact]
@@ -99,6 +106,27 @@ public class AbilityTests
         Assert.False(head.isLimited);
         Assert.Equal(0, head.transform.childCount);
         Assert.True(Game.Player.GetComponent<Ability_Attack>().Active);
+    }
+
+    [Fact]
+    public void ADiagonalStrikesOrShootsOnceForOneTurn()
+    {
+        Game.StartStage("DashAbilityStage");
+        Game.Keys("WWWW");
+        Game.Press(KeyCode.Space);
+        Game.Together(KeyCode.W, KeyCode.D);
+        Assert.Equal(5, Game.Turns);
+        Assert.Single(Game.Log.Split('\n'), line => line.Trim() == "Attack");
+
+        ArmTheRangeAttack();
+        int turns = Game.Turns;
+        Enemy.transform.position = new Vector3(4, 1, 4);
+        Game.Press(KeyCode.Space);
+        Game.Together(KeyCode.W, KeyCode.D);
+        Game.Run(1f);
+        Assert.Equal(1f, Enemy.GetComponent<EnemyHP>().Enemyhp);
+        Assert.NotNull(GameObject.Find("IceObstacle_6_1_1"));
+        Assert.Equal(turns + 1, Game.Turns);
     }
 
     [Fact]

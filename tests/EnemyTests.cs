@@ -25,6 +25,20 @@ public class EnemyTests
     }
 
     [Fact]
+    public void AWandererThatAttackedAndLostSightWandersOn()
+    {
+        Game.StartStage("map_test_enemy1");
+        GameObject random = Enemies[1];
+        random.transform.position = new Vector3(4, 1, 3);
+        Game.Keys("ADADADADA");
+        Assert.Contains("EnemyAttack", Game.Log);
+        random.transform.position = new Vector3(7, 1, 5);
+        Game.Keys("DADA");
+        Assert.False(random.GetComponent<Enemy>().IsFind);
+        Assert.Equal(1f, (random.transform.position - new Vector3(7, 1, 5)).magnitude, 3);
+    }
+
+    [Fact]
     public void AnEnemyThatSeesThePlayerMarksItsNextCellChasesAndMarksItsAttackRange()
     {
         Game.StartStage("map_test_enemy1");

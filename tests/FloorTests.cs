@@ -43,6 +43,7 @@ public class FloorTests
         Assert.Equal(new Vector3(5, 1, 4), Game.Player.transform.position);
         Assert.True(Game.Player.GetComponent<Player_InputAxis>().control);
         Assert.DoesNotContain("SE_Slip_01", Game.Playing("Dice_SFX"));
+        Assert.Equal(500f, CriWare.CriAtom.started.Last(p => p.cue.name == "SE_Slip_01").fadeOut);
         Assert.Equal(6, Game.Turns);
     }
 
@@ -82,7 +83,7 @@ public class FloorTests
         Game.Press(KeyCode.W, 1.2f);
         Assert.True(Game.Panel("StageClear").activeSelf);
         Assert.False(Game.Player.GetComponent<Player_InputAxis>().control);
-        Assert.Equal("BGM_StageClear", Game.Started("Dice_MUSIC").Last());
+        Assert.Equal(new[] { "BGM_StageClear" }, Game.Playing("Dice_MUSIC"));
         Assert.Equal(10f, Game.Panel("ScoreSlider").GetComponent<Slider>().value);
 
         Game.Run(3f);

@@ -84,6 +84,15 @@ public static class Game
         Engine.Run(seconds - down);
     }
 
+    /// <summary>Keys pressed in the same frame, down for 0.1 s, then the game runs on to 1 s.</summary>
+    public static void Together(params KeyCode[] keys)
+    {
+        foreach (KeyCode key in keys) Engine.Press(key);
+        Engine.Run(0.1f);
+        foreach (KeyCode key in keys) Engine.Release(key);
+        Engine.Run(0.9f);
+    }
+
     /// <summary>Taps each key of a sequence such as "WDDS", a second each.</summary>
     public static void Keys(string keys)
     {

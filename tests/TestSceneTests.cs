@@ -112,6 +112,7 @@ public class TestSceneTests
     {
         Game.Start("test3");
         Transform cube = GameObject.Find("PlayerMove").transform;
+        Build.Obj("Crate", null, new Vector3(1, 1, 0)).Box(new Vector3(0.5f, 0.5f, 0.5f));
         Game.Press(KeyCode.RightArrow);
         Assert.Equal(new Vector3(0, 1, 0), cube.position);
         Assert.True(GameObject.Find("RightCol").GetComponent<RightCollision>().RightCol);
@@ -121,6 +122,8 @@ public class TestSceneTests
         Assert.True(new Vector3(-1, 0.5f, 0) == GameObject.Find("DashSmoke(Clone)").transform.position);
         Game.Press(KeyCode.UpArrow);
         Assert.True(new Vector3(-1, 1, 1) == cube.position);
+        Game.Together(KeyCode.LeftArrow, KeyCode.UpArrow);
+        Assert.True(new Vector3(-2, 1, 1) == cube.position);
     }
 
     [Fact]
@@ -128,8 +131,10 @@ public class TestSceneTests
     {
         Game.Start("Active_test");
         var cube = Game.Find<CUBEABILITY>();
+        cube.transform.rotation = Quaternion.Euler(0, 90, 0);
         Game.Press(KeyCode.W, 2f);
         Assert.Contains("upAbilityActivate", Game.Log);
+        Assert.Equal(1f, Mathf.Abs(Quaternion.Dot(Quaternion.Euler(90, 90, 0), cube.transform.rotation)), 3);
         Assert.Equal(-3f, cube.transform.position.z, 2);
         Assert.False(cube.SlideON);
         Assert.False(cube.RotateON);
@@ -148,12 +153,24 @@ public class TestSceneTests
         Game.Press(KeyCode.L, 4.8f, 0.5f);
         Assert.True((walker.position - new Vector3(1, 0.5f, -1)).magnitude < 1e-3f);
         Assert.True(tip.GetComponent<Rigidbody>().isKinematic);
-        Game.Run(0.4f);
+        Game.Run(0.6f);
         Assert.False(tip.GetComponent<Rigidbody>().isKinematic);
         Assert.True(GameObject.Find("MapTip_0_-1").GetComponent<Rigidbody>().isKinematic);
         Game.Run(2f);
         Assert.True(tip == null);
         Assert.Equal(-2.5f, walker.position.y, 3);
+    }
+
+    [Fact]
+    public void AWalkerAcrossTwoTilesWearsOnlyTheOneUnderItsPivot()
+    {
+        Game.Start("test3");
+        Engine.Press(KeyCode.L);
+        Game.Run(0.36f);
+        Engine.Release(KeyCode.L);
+        Game.Run(5.2f);
+        Assert.False(GameObject.Find("MapTip_1_-2").GetComponent<Rigidbody>().isKinematic);
+        Assert.True(GameObject.Find("MapTip_0_-2").GetComponent<Rigidbody>().isKinematic);
     }
 
     [Fact]

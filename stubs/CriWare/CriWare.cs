@@ -1,8 +1,10 @@
 // Stand-in for CRIWARE ADX2 (CriWare): cue sheets read from the placeholder files in
 // StreamingAssets (a cue name, its length in seconds, and "loop" for a track that loops, a line
-// each, in cue-list order), players that keep what they play, playbacks that are Playing until
-// stopped or their cue's length has passed, category volumes and AISAC values. No sound is made:
-// each start prints "[sound] SHEET CUE".
+// each, in cue-list order), players that keep what they play (Dispose stops it), playbacks that are
+// Playing until stopped or their cue's length has passed, category volumes and AISAC values. A
+// playback takes its player's envelope release time at its start and at each Update or UpdateAll,
+// and keeps the one that it was stopped with as its fade-out. No sound is made: each start prints
+// "[sound] SHEET CUE".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -95,6 +97,13 @@ namespace CriWare
             public double startedAt;
             public bool stopped;
             public CriAtomExPlayer player;
+            public float releaseTime, fadeOut;
+
+            public void Stop()
+            {
+                if (!stopped) fadeOut = releaseTime;
+                stopped = true;
+            }
 
             public bool Playing => !stopped && (cue.loop || CriAtom.Now - startedAt < cue.length);
         }
@@ -103,10 +112,7 @@ namespace CriWare
 
         public Status GetStatus() => state != null && state.Playing ? Status.Playing : Status.Removed;
 
-        public void Stop()
-        {
-            if (state != null) state.stopped = true;
-        }
+        public void Stop() => state?.Stop();
     }
 
     public sealed class CriAtomExPlayer
@@ -136,7 +142,7 @@ namespace CriWare
         public CriAtomExPlayback Start()
         {
             if (cue == null) return default;
-            var s = new CriAtomExPlayback.State { sheet = acb.sheet, cue = cue.Value, startedAt = CriAtom.Now, player = this };
+            var s = new CriAtomExPlayback.State { sheet = acb.sheet, cue = cue.Value, startedAt = CriAtom.Now, player = this, releaseTime = releaseTime };
             playbacks.Add(s);
             CriAtom.started.Add(s);
             Console.WriteLine("[sound] " + acb.sheet + " " + cue.Value.name);
@@ -145,8 +151,10 @@ namespace CriWare
 
         public void Stop()
         {
-            foreach (CriAtomExPlayback.State s in playbacks) s.stopped = true;
+            foreach (CriAtomExPlayback.State s in playbacks) s.Stop();
         }
+
+        public void Dispose() => Stop();
 
         public Status GetStatus()
         {
@@ -157,7 +165,11 @@ namespace CriWare
         public void SetAisacControl(string controlName, float value) => aisac[controlName] = value;
         public void SetEnvelopeAttackTime(float ms) => attackTime = ms;
         public void SetEnvelopeReleaseTime(float ms) => releaseTime = ms;
-        public void UpdateAll() { }
-        public void Update(CriAtomExPlayback playback) { }
+        public void UpdateAll() => playbacks.ForEach(s => s.releaseTime = releaseTime);
+
+        public void Update(CriAtomExPlayback playback)
+        {
+            if (playback.state != null) playback.state.releaseTime = releaseTime;
+        }
     }
 }

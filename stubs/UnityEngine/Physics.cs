@@ -264,8 +264,12 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) =>
             Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers);
 
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask) =>
-            Cast(start, end - start, (end - start).magnitude, layerMask).Length > 0;
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
+        {
+            RaycastHit[] hits = Cast(start, end - start, (end - start).magnitude, layerMask);
+            hitInfo = hits.FirstOrDefault();
+            return hits.Length > 0;
+        }
 
         static RaycastHit[] Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {

@@ -51,6 +51,29 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
+        /// <summary>The rotation as Euler angles in Unity's order (Z, then X, then Y), each 0 to 360.</summary>
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                Quaternion q = rotation;
+                float sx = Mathf.Clamp(-2f * (q.y * q.z - q.w * q.x), -1f, 1f);
+                float x = MathF.Asin(sx), y, z;
+                if (MathF.Abs(sx) < 0.9999f)
+                {
+                    y = MathF.Atan2(2f * (q.x * q.z + q.w * q.y), 1f - 2f * (q.x * q.x + q.y * q.y));
+                    z = MathF.Atan2(2f * (q.x * q.y + q.w * q.z), 1f - 2f * (q.x * q.x + q.z * q.z));
+                }
+                else
+                {
+                    y = MathF.Atan2(-2f * (q.x * q.z - q.w * q.y), 1f - 2f * (q.y * q.y + q.z * q.z));
+                    z = 0f;
+                }
+                float Degrees(float r) => ((r / Mathf.Deg2Rad) % 360f + 360f) % 360f;
+                return new Vector3(Degrees(x), Degrees(y), Degrees(z));
+            }
+        }
+
         public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
