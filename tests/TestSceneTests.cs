@@ -165,10 +165,7 @@ public class TestSceneTests
     public void AWalkerAcrossTwoTilesWearsOnlyTheOneUnderItsPivot()
     {
         Game.Start("test3");
-        Engine.Press(KeyCode.L);
-        Game.Run(0.36f);
-        Engine.Release(KeyCode.L);
-        Game.Run(5.2f);
+        Game.Press(KeyCode.L, 5.56f, 0.36f);
         Assert.False(GameObject.Find("MapTip_1_-2").GetComponent<Rigidbody>().isKinematic);
         Assert.True(GameObject.Find("MapTip_0_-2").GetComponent<Rigidbody>().isKinematic);
     }
