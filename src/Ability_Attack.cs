@@ -126,7 +126,7 @@ public class Ability_Attack : MonoBehaviour
         Active = false;
         trigger.inUse = true;
 
-        SEPlayer.playSE(5);
+        SEPlayer.playSE(Player_AudioWorkNameData.SE_PlayerAttack_01);
         AttackObjTransform.transform.position = attackDir;
         AttackObjTransform.transform.rotation = attackDirRotation;
         AttackEffectObj.SetActive(true);

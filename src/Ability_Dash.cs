@@ -159,7 +159,7 @@ using UnityEngine;
             
             GetComponent<AbilityTrigger>().effectOFF=true;
             
-            dashSE = SEPlayer.playSE(7);
+            dashSE = SEPlayer.playSE(Player_AudioWorkNameData.SE_Dash_01);
 
             trigger.inUse=true;
             StartCoroutine(MoveCube());

@@ -150,7 +150,7 @@ public class Ability_Rotate : MonoBehaviour
         turnManager.InTurn = true;//ターンの受付を止める
 
         SEPlayer.stopSE();
-        SEPlayer.playSE(14);
+        SEPlayer.playSE(Player_AudioWorkNameData.SE_Rotate_01);
 
         Vector3 UpDir = new Vector3(0, 1, 0);
         Vector3 dPos = this.transform.position;

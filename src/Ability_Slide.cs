@@ -166,6 +166,6 @@ public class Ability_Slide : MonoBehaviour
         cubeRotate.rotateEndProcess();
 
         SEPlayer.stopSE();
-        SEPlayer.playSE(13);
+        SEPlayer.playSE(Player_AudioWorkNameData.SE_Slide_01);
     }
 }

@@ -110,7 +110,7 @@ public class Abillity_Attack_Range : MonoBehaviour
 
         AttackObj.transform.DOMove(transform.position + new Vector3(0, 1f, 0), 0.3f).SetEase(Ease.OutCubic);
 
-        SEPlayer.playSE(10);
+        SEPlayer.playSE(Player_AudioWorkNameData.SE_Bullet_01);
     }
 
     IEnumerator Shoot(Vector3 aimingDir)
@@ -176,7 +176,7 @@ public class Abillity_Attack_Range : MonoBehaviour
             // The projectile rises for 0.6 s, then flies to the target for 0.2 s. The 0.8 s wait
             // below matches this total.
             mySequence
-                .Append(AttackObj.transform.DOMove(AttackObj.transform.position + new Vector3(0, 1f, 0), 0.6f).SetEase(Ease.OutCubic).OnComplete(() => { SEPlayer.playSE(10); ; }))
+                .Append(AttackObj.transform.DOMove(AttackObj.transform.position + new Vector3(0, 1f, 0), 0.6f).SetEase(Ease.OutCubic).OnComplete(() => { SEPlayer.playSE(Player_AudioWorkNameData.SE_Bullet_01); }))
                 .Append(AttackObj.transform.DOMove(target.transform.position, 0.2f));
 
             yield return new WaitForSeconds(0.8f);

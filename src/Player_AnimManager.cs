@@ -118,7 +118,7 @@ public class Player_AnimManager : MonoBehaviour
         var pos = this.transform.position;
         bool isRotate = true;
 
-        SEPlayer.playSE(14);
+        SEPlayer.playSE(Player_AudioWorkNameData.SE_Rotate_01);
 
         this.transform.DORotate(new Vector3(0, 0, 0), 0.5f, RotateMode.Fast).SetEase(Ease.Linear)
             .OnComplete(() => { isRotate = false; }) ;
