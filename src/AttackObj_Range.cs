@@ -40,10 +40,7 @@ public class AttackObj_Range : MonoBehaviour
 
         yield return new WaitForSeconds(1.0f);
 
-        // The array only supplies the child count; the children themselves are read with GetChild.
-        Transform[] ChilderEffects = new Transform[transform.childCount];
-
-        for(int i =0;i<ChilderEffects.Length;i++)
+        for(int i =0;i<transform.childCount;i++)
         {
             ParticleSystem pSystemTmp;
             if(transform.GetChild(i).TryGetComponent<ParticleSystem>(out pSystemTmp))

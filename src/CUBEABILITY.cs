@@ -134,7 +134,6 @@ public class CUBEABILITY : MonoBehaviour
             {
                 // The target is one unit from the current position, which may still be mid-slide.
                 slideTargetPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z + 1);
-                var distance = Vector3.Distance(transform.position, slideTargetPosition);
                 SlideON = false;
             }
 

@@ -27,8 +27,7 @@ public class ControlGuideUI : MonoBehaviour
     void Start()
     {
         //初期ポジションを1回だけ設定
-        GameObject guideUI = Instantiate(GuideUIPrefab, transform.position, transform.rotation);
-        WASDUI = guideUI;
+        WASDUI = Instantiate(GuideUIPrefab, transform.position, transform.rotation);
 
         for (int i = 0; i < WASD.Length; i++)
         {

@@ -275,8 +275,7 @@ public class Enemy : MonoBehaviour
 
             patrol.UpdateTargetPos();
 
-            Vector3 tempPos = patrol.GetTargetPos();
-            GetMinRoute(tempPos);
+            GetMinRoute(patrol.GetTargetPos());
             SetMinRouteTargetPos();
         }
     }

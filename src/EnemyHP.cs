@@ -90,8 +90,7 @@ public class EnemyHP : MonoBehaviour
         // Damage comes only from colliders tagged AttackObj that carry an AttackObj component.
         if (other.CompareTag("AttackObj"))
         {
-            int tmp = other.GetComponent<AttackObj>().damage;
-            StartCoroutine(Attacked(tmp));
+            StartCoroutine(Attacked(other.GetComponent<AttackObj>().damage));
 
         }
     }

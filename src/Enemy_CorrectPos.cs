@@ -102,7 +102,7 @@ public class Enemy_CorrectPos : MonoBehaviour
         if (other.gameObject.CompareTag("Enemy") && Vector3.Distance(transform.position, other.gameObject.transform.position) < 0.5f)
         {
             Debug.Log("Enemyと衝突　位置修正");
-            transform.DOMove(EnemyScript.LatestPos, 0.3f).SetEase(Ease.OutCubic); ;
+            transform.DOMove(EnemyScript.LatestPos, 0.3f).SetEase(Ease.OutCubic);
         }
     }
 }

@@ -84,9 +84,6 @@ public class Enemy_KnockBack : MonoBehaviour
         {
             if (hit.collider.tag == "Wall" || hit.collider.tag == "Floor" || hit.collider.tag == "Player" || hit.collider.tag == "Enemy")
             {
-                Vector3 HitPos = transform.position - hit.collider.gameObject.transform.position;
-                HitPos.Normalize();
-
                 raypos = hit.collider.gameObject.transform.position +  new Vector3(0, -1, 0);
             }
         }

@@ -101,8 +101,7 @@ public class GetSurroundObj : MonoBehaviour
     private void CheckObj(Vector3 checkPos)
     {
         GameObject instance = Instantiate(objectGetterPrefab, checkPos, Quaternion.identity);
-        ObjGetter tmpObj = instance.GetComponent<ObjGetter>();
-        tmpObj.SetParent(gameObject);
+        instance.GetComponent<ObjGetter>().SetParent(gameObject);
     }
 
     /// <summary>

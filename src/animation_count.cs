@@ -21,8 +21,7 @@ public class animation_count : MonoBehaviour
 
     public void StartCount()
     {
-        int count = TM.turnCount;
-        StartCoroutine(CountAnimation(count));
+        StartCoroutine(CountAnimation(TM.turnCount));
     }
 
     IEnumerator CountAnimation(int turnCount)

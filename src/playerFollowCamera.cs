@@ -92,7 +92,6 @@ public class playerFollowCamera : MonoBehaviour
         }
         else
         {
-            Vector3 diff = target.transform.position - transform.position;
             // With camSpeed 20 at 60 fps, each frame covers about a third of the remaining gap.
             transform.position = Vector3.Lerp(transform.position, camPos, Time.deltaTime * camSpeed);
             transform.rotation = Quaternion.Slerp(transform.rotation, camRot, Time.deltaTime * camSpeed);
