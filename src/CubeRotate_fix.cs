@@ -58,7 +58,7 @@ public class CubeRotate_fix : MonoBehaviour
     private AbilityTrigger trigger;
 
     /// <summary>
-    /// This list is not read in the shown code.
+    /// This list is not read.
     /// </summary>
     private List<Vector3> moveDir = new List<Vector3>() { Vector3.up, Vector3.right, Vector3.left, Vector3.forward, -Vector3.forward };
 

@@ -292,27 +292,27 @@ public class Enemy : MonoBehaviour
         yield return new WaitForFixedUpdate();
 
         //周囲の床の座標を取得
-        List<MapObj> p = gso.GetSearchedFloors();
+        List<MapObj> floors = gso.GetSearchedFloors();
         //新規リスト
-        List<Vector3> verticalSize = new List<Vector3>();
+        List<Vector3> floorPositions = new List<Vector3>();
 
         //今いる座標を省く
-        foreach (MapObj obj in p)
+        foreach (MapObj obj in floors)
         {
             if (obj.Obj.transform.position.x != transform.position.x || obj.Obj.transform.position.z != transform.position.z)
             {
-                verticalSize.Add(obj.Obj.transform.position);
+                floorPositions.Add(obj.Obj.transform.position);
             }
         }
 
         // With no neighbouring floor, targetPos keeps its old value.
-        if (verticalSize.Count == 0)
+        if (floorPositions.Count == 0)
         {
             yield break;
         }
 
-        int index = UnityEngine.Random.Range(0, verticalSize.Count);
-        targetPos = new Vector3(verticalSize[index].x, transform.position.y, verticalSize[index].z);        
+        int index = UnityEngine.Random.Range(0, floorPositions.Count);
+        targetPos = new Vector3(floorPositions[index].x, transform.position.y, floorPositions[index].z);        
     }
 
     //行動数が一定数を超えたら移動
@@ -478,8 +478,8 @@ public class Enemy : MonoBehaviour
 
             yield return new WaitForFixedUpdate();
 
-            MapObj p = gso.GetSerchedFloor();
-            nextMoveRangeEffect = Instantiate(moveRangeObject_prefab, p.Obj.transform.position, Quaternion.identity);
+            MapObj floor = gso.GetSerchedFloor();
+            nextMoveRangeEffect = Instantiate(moveRangeObject_prefab, floor.Obj.transform.position, Quaternion.identity);
             yield break;
         }
     }

@@ -60,7 +60,7 @@ public class LeftCollision : MonoBehaviour
     {
         if (collider.gameObject.tag == "Wall")
         {
-            UnityEngine.Debug.Log("Hit");
+            Debug.Log("Hit");
             LeftCol = true;
         }
     }
@@ -84,8 +84,8 @@ public class PlayerMove : MonoBehaviour
     public GameObject UpCol;
     public GameObject DownCol;
 
-    UnityEngine.Vector3 rotatePoint = UnityEngine.Vector3.zero;
-    UnityEngine.Vector3 rotateAxis = UnityEngine.Vector3.zero;
+    Vector3 rotatePoint = Vector3.zero;
+    Vector3 rotateAxis = Vector3.zero;
     float cubeAngle;
     float cubeSizeHalf;
     bool isRotate;
@@ -133,8 +133,8 @@ public class PlayerMove : MonoBehaviour
     {
         // The pivot is the bottom edge on the side being rolled toward. For example, size 1 gives
         // an offset of (0,-0.5,-0.5).
-        rotatePoint = transform.position + new UnityEngine.Vector3(0, -cubeSizeHalf, -cubeSizeHalf);
-        rotateAxis = new UnityEngine.Vector3(-1, 0, 0);
+        rotatePoint = transform.position + new Vector3(0, -cubeSizeHalf, -cubeSizeHalf);
+        rotateAxis = new Vector3(-1, 0, 0);
 
         // All four sensors shift one full cube width in the move direction as the roll starts.
         RightCol.transform.Translate(0, 0, -cubeSizeHalf * 2);
@@ -147,8 +147,8 @@ public class PlayerMove : MonoBehaviour
 
     void UpMove()
     {
-        rotatePoint = transform.position + new UnityEngine.Vector3(0, -cubeSizeHalf, cubeSizeHalf);
-        rotateAxis = new UnityEngine.Vector3(1, 0, 0);
+        rotatePoint = transform.position + new Vector3(0, -cubeSizeHalf, cubeSizeHalf);
+        rotateAxis = new Vector3(1, 0, 0);
 
         RightCol.transform.Translate(0, 0, cubeSizeHalf * 2);
         LeftCol.transform.Translate(0, 0, cubeSizeHalf * 2);
@@ -160,8 +160,8 @@ public class PlayerMove : MonoBehaviour
 
     void RightMove()
     {
-        rotatePoint = transform.position + new UnityEngine.Vector3(cubeSizeHalf, -cubeSizeHalf, 0);
-        rotateAxis = new UnityEngine.Vector3(0, 0, -1);
+        rotatePoint = transform.position + new Vector3(cubeSizeHalf, -cubeSizeHalf, 0);
+        rotateAxis = new Vector3(0, 0, -1);
 
 
         RightCol.transform.Translate(cubeSizeHalf * 2, 0, 0);
@@ -174,8 +174,8 @@ public class PlayerMove : MonoBehaviour
 
     void LeftMove()
     {
-        rotatePoint = transform.position + new UnityEngine.Vector3(-cubeSizeHalf, -cubeSizeHalf, 0);
-        rotateAxis = new UnityEngine.Vector3(0, 0, 1);
+        rotatePoint = transform.position + new Vector3(-cubeSizeHalf, -cubeSizeHalf, 0);
+        rotateAxis = new Vector3(0, 0, 1);
 
         RightCol.transform.Translate(-cubeSizeHalf * 2, 0, 0);
         LeftCol.transform.Translate(-cubeSizeHalf * 2, 0, 0);

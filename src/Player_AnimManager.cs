@@ -46,7 +46,7 @@ public class Player_AnimManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Likely an animation event; clearing isPreJump releases coroutines waiting on it.
+    /// An animation event; clearing isPreJump releases coroutines waiting on it.
     /// </summary>
     private void Jump_OnComplete()
     {

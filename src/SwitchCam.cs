@@ -12,7 +12,7 @@ public class SwitchCam : MonoBehaviour
     public CinemachineVirtualCamera vCam2;
 	public CinemachineVirtualCamera vCam3;
 
-    private GameObject acitveCam;
+    private GameObject activeCam;
     private GameObject[] childCams;
     GameObject player;
     GameObject[] AbilityItems;
@@ -28,7 +28,7 @@ public class SwitchCam : MonoBehaviour
 		vCam3.Priority = 50;
 		vCam1.Priority = 0;
         vCam2.Priority = 0;
-        acitveCam = vCam1.VirtualCameraGameObject;
+        activeCam = vCam1.VirtualCameraGameObject;
         player = GameObject.FindGameObjectWithTag("Player");
         AbilityItems = GameObject.FindGameObjectsWithTag("Ability");
     }
@@ -44,14 +44,14 @@ public class SwitchCam : MonoBehaviour
             {
                 vCam1.Priority = 0;
                 vCam2.Priority = 100;
-                acitveCam = vCam2.VirtualCameraGameObject;
+                activeCam = vCam2.VirtualCameraGameObject;
                 Debug.Log("vcam2");
             }
             else
             {
                 vCam1.Priority = 100;
                 vCam2.Priority = 0;
-                acitveCam = vCam1.VirtualCameraGameObject;
+                activeCam = vCam1.VirtualCameraGameObject;
                 Debug.Log("vcam1");
             }
         }
@@ -65,7 +65,7 @@ public class SwitchCam : MonoBehaviour
                 return;
             }
             // Ability items face the active camera like billboards.
-            it.transform.LookAt(acitveCam.transform.position);
+            it.transform.LookAt(activeCam.transform.position);
         }
     }
 
@@ -123,7 +123,7 @@ public class SwitchCam : MonoBehaviour
     public void SetFallDeathCam()
 	{
 		// Starting vCam3 at the active camera's position hides the switch-over.
-		vCam3.VirtualCameraGameObject.transform.position = acitveCam.transform.position;
+		vCam3.VirtualCameraGameObject.transform.position = activeCam.transform.position;
 		SetPriority(0, 0, 100);
 	}
 
@@ -136,7 +136,7 @@ public class SwitchCam : MonoBehaviour
 
 	public GameObject GetActiveCam()
     {
-        return acitveCam;
+        return activeCam;
     }
 
     public GameObject[] GetChildCams()

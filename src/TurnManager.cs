@@ -74,16 +74,16 @@ public class TurnManager : MonoBehaviour
             enemy.GetComponent<EnemyHP>().canDamage=true;
             Enemy enemyScr=enemy.GetComponent<Enemy>();
             // The target is read before SetState, so the duplicate check uses last turn's target.
-            Vector3 nullCheckPos = enemyScr.targetPos;
+            Vector3 previousTargetPos = enemyScr.targetPos;
             enemyScr.SetState();
             enemyScr.SetCanMove(true);
             // When two enemies share a target, only the first one in the array may move.
-            if(targetPoss.Contains(nullCheckPos))
+            if(targetPoss.Contains(previousTargetPos))
             {
                 Debug.Log("targetPos被り");
                 enemyScr.SetCanMove(false);
             }
-            targetPoss.Add(nullCheckPos);
+            targetPoss.Add(previousTargetPos);
             enemyScr.DoTask();//敵にここで行動を起こさせる
         }
     }

@@ -34,9 +34,9 @@ public class animation_count : MonoBehaviour
 
         while (elapsedTime<time)
         {
-            float score = elapsedTime / time;
+            float progress = elapsedTime / time;
             string oldValue = targetText.text;
-            targetText.text = "行動数 " + (turnCount * score).ToString("f0");
+            targetText.text = "行動数 " + (turnCount * progress).ToString("f0");
             if(targetText.text != oldValue)
 			{
                 GM.playUI_Count();
@@ -47,7 +47,7 @@ public class animation_count : MonoBehaviour
             yield return new WaitForSeconds(0.001f);
         }
 
-        // The final value is set exactly, because the loop ends before reaching a score of 1.
+        // The final value is set exactly, because the loop ends before reaching a progress of 1.
         targetText.text = "行動数 " + turnCount.ToString("f0");
 
     }
